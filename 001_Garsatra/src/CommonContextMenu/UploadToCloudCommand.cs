@@ -1,0 +1,17 @@
+using System;
+
+namespace Garsatra.CommonContextMenu
+{
+    /// <summary>
+    /// Runs whatever action is set in the static hook; when nothing is set it does nothing.
+    /// </summary>
+    public class UploadToCloudCommand : MenuCommand
+    {
+        public static Action UploadToTeamCommandAction;
+
+        public override void Execute(object parameter)
+        {
+            UploadToTeamCommandAction?.Invoke();
+        }
+    }
+}

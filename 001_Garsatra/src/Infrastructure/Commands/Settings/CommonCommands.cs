@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Input;
+using Garsatra.Infrastructure.Commands.Base;
+using Garsatra.Infrastructure.Helpers;
+using Garsatra.Infrastructure.Stores.Settings;
+using Garsatra.Infrastructure.Storages;
+using Garsatra.Properties;
+
+namespace Garsatra.Infrastructure.Commands.Settings
+{
+	/// <summary>
+	/// Each command is created on first access and then reused by every binding.
+	/// </summary>
+	public static class CommonCommands
+	{
+		#region Fields
+
+		private static ICommand _requestNavigateCommand;
+		private static ICommand _removeSelectedServiceCommand;
+		private static ICommand _clearSelectedServiceCommand;
+
+		#endregion
+
+
+		public static ICommand RequestNavigateCommand
+		{
+			get
+			{
+				return _requestNavigateCommand ?? (_requestNavigateCommand = new DelegateCommand
+				{
+					CommandActionWithParameter = (parameter) =>
+					{
+						//open URL in a browser
+						if (parameter is string link)
+						{
+							Process.Start(link);
+							// Opening a link also closes the settings popup.
+							Stores.Settings.SettingsWindowStore.IsPopUpOpened = false;
+						}
+					}
+				});
+			}
+		}
+
+		public static ICommand RemoveSelectedServiceCommand
+		{
+			get
+			{
+				return _removeSelectedServiceCommand ?? (_removeSelectedServiceCommand = new DelegateCommand
+				{
+					CommandActionWithParameter = (parameter) =>
+					{
+						if (!(parameter is ServiceStorage selectedService))
+						{
+							return;
+						}
+
+						//remove from services list
+						if (Properties.Settings.Default.ServicesCollection.Contains(selectedService))
+						{
+							Properties.Settings.Default.ServicesCollection.Remove(selectedService);
+							// Selection moves to the service from GetGarsatraService, so it never
+							// points at the removed entry.
+							AccountControlStore.SelectedService = ServiceStorageHelper.GetGarsatraService();
+
+							//if the default one  was removed, set the default value
+							if (Properties.Settings.Default.DefaultService == selectedService.Id)
+							{
+								Properties.Settings.Default.DefaultService = ServiceStorageHelper.GetGarsatraService().Id;
+							}
+						}
+					}
+				});
+			}
+		}
+
+		public static ICommand ClearSelectedServiceCommand
+		{
+			get
+			{
+				return _clearSelectedServiceCommand ?? (_clearSelectedServiceCommand = new DelegateCommand
+				{
+					CommandActionWithParameter = (parameter) =>
+					{
+						if (!(parameter is ServiceStorage selectedService))
+						{
+							return;
+						}
+
+						// Looked up by Id, so the stored instance is reset even when the parameter
+						// is a different object.
+						var service = Properties.Settings.Default.ServicesCollection.FirstOrDefault(r => r.Id == selectedService.Id);
+						if (service == null)
+						{
+							return;
+						}
+
+						service.SetToDefault();
+					}
+				});
+			}
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using System.Reflection;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Win32;
+using Garsatra.Entities;
+using Garsatra.Entities.Settings;
+using Garsatra.Factories;
+using Garsatra.Helpers;
+using Garsatra.Hotkeys;
+using Garsatra.ScreenManager;
+using Garsatra.ScreenRecorder;
+using Garsatra.Update;
+using Clipboard = System.Windows.Forms.Clipboard;
+using ListView = System.Windows.Controls.ListView;
+using Native = Garsatra.Native.Native;
+using Point = System.Windows.Point;
+using Settings = Garsatra.Properties.Settings;
+using TextBox = System.Windows.Controls.TextBox;
+
+namespace Garsatra.UI
+{
+    internal class MainWindowModel : DefaultPropertyChanged
+    {
+        public string ToolTipText
+        {
+            get
+            {
+                // Needs AssemblyInformationalVersionAttribute on this assembly; without it the
+                // next line throws.
+                var versionAttribute = Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyInformationalVersionAttribute>();
+                var version = versionAttribute.InformationalVersion;
+                var name = AssemblyHelper.GetAppName;
+                // App name and version joined by one space.
+                return $"{name} {version}";
+            }
+        }
+    }
+}
