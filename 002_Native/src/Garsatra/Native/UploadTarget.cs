@@ -15,6 +15,7 @@ namespace Garsatra.Native
         Webdav,
         S3,
         S3Compatible,
-        Dropbox
+        Dropbox,
+        AlternateService
     }
 }

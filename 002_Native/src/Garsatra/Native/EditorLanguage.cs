@@ -1,0 +1,8 @@
+namespace Garsatra.Native
+{
+    public enum EditorLanguage
+    {
+        EditorLanguageEnglish,
+        EditorLanguageRussian
+    }
+}
