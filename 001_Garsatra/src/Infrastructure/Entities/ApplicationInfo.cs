@@ -1,13 +1,13 @@
+using System;
 using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
-using Garsatra.Helpers;
-using Garsatra;
+using Garsatra.Infrastructure.Helpers;
 using Newtonsoft.Json;
 
-namespace Garsatra.Entities.Settings
+namespace Garsatra.Infrastructure.Entities
 {
     /// <summary>
     /// The XML attribute makes ResetToDefault deserialize its default value through XmlToObject.
@@ -38,6 +38,11 @@ namespace Garsatra.Entities.Settings
             FriendlyName = string.IsNullOrEmpty(System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileDescription) ? Path.GetFileNameWithoutExtension(path) : System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileDescription;
             ComponentPath = path;
         }
+
+        /// <summary>
+        /// Identifies the entry chosen as the external editor (Settings.ExternalEditor).
+        /// </summary>
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         public string FriendlyName { get; set; }
 

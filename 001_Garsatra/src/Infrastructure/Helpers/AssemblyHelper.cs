@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Garsatra.Infrastructure.Helpers
+{
+    /// <summary>
+    /// Name, version and paths of the application assembly.
+    /// </summary>
+    public static class AssemblyHelper
+    {
+        private static readonly Assembly AppAssembly = typeof(AssemblyHelper).Assembly;
+
+        public static string GetAppName => AppAssembly.GetName().Name;
+
+        public static string GetLibraryName => AppAssembly.GetName().Name;
+
+        public static Version GetLibraryVersion => AppAssembly.GetName().Version;
+
+        /// <summary>
+        /// The informational version, or the assembly version when the attribute is absent.
+        /// </summary>
+        public static string InformationalVersion =>
+            AppAssembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? GetLibraryVersion.ToString();
+
+        /// <summary>
+        /// The running executable, which is the one registered for autostart and URL schemes.
+        /// </summary>
+        public static string GetPathToExe => Environment.ProcessPath;
+
+        public static string GetPathToDll => AppAssembly.Location;
+
+        /// <summary>
+        /// Non-abstract classes of the application assembly that derive from T.
+        /// </summary>
+        public static IEnumerable<Type> GetAllDerivedTypes<T>()
+        {
+            return AppAssembly.GetTypes().Where(type => type.IsClass && !type.IsAbstract && type.IsSubclassOf(typeof(T)));
+        }
+    }
+}
