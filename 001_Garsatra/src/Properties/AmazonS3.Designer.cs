@@ -1,5 +1,5 @@
 namespace Garsatra.Properties {
-    using global::Garsatra.Extensions;
+    using global::Garsatra.Infrastructure.Extensions;
     using System.Collections.ObjectModel;
     
     

@@ -1,0 +1,39 @@
+using System.Configuration;
+using System.Windows.Input;
+
+namespace Garsatra.Infrastructure.Entities
+{
+	/// <summary>
+	/// A key with its modifiers, as kept in the Hotkey_ settings. Key.None means no hotkey is set.
+	/// Marked for XML so ResetToDefault builds its default through XmlToObject.
+	/// </summary>
+	[SettingsSerializeAs(SettingsSerializeAs.Xml)]
+	public class HotKeyGesture
+	{
+		/// <summary>
+		/// Needed by XmlSerializer; gives a gesture with no key.
+		/// </summary>
+		public HotKeyGesture()
+		{
+		}
+
+		public HotKeyGesture(Key key, ModifierKeys modifiers)
+		{
+			Key = key;
+			Modifiers = modifiers;
+		}
+
+		public Key Key { get; set; }
+
+		public ModifierKeys Modifiers { get; set; }
+
+		/// <summary>
+		/// The text shown to the user, e.g. "Ctrl+Shift+S"; just the key when there is no modifier.
+		/// </summary>
+		public override string ToString()
+		{
+			string key = new KeyConverter().ConvertToString(Key);
+			return Modifiers == ModifierKeys.None ? key : new ModifierKeysConverter().ConvertToString(Modifiers) + "+" + key;
+		}
+	}
+}

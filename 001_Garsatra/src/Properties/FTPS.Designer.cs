@@ -1,0 +1,61 @@
+namespace Garsatra.Properties {
+    using global::Garsatra.Infrastructure.Extensions;
+    
+    
+    /// <summary>
+    /// FTPS account of the older settings window. Password is stored encrypted (CryptoHelper).
+    /// </summary>
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "15.9.0.0")]
+    internal sealed partial class FTPS : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static FTPS defaultInstance = ((FTPS)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new FTPS())));
+        
+        static FTPS() {
+            ApplicationSettingsBaseExtension.GetInstance += () => Default;
+            ApplicationSettingsBaseExtension.ResetInstanceToDefault += () => Default.ResetToDefault();
+        }
+        
+        public static FTPS Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("/")]
+        public string Directory {
+            get {
+                return ((string)(this["Directory"]));
+            }
+            set {
+                this["Directory"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string Password {
+            get {
+                return ((string)(this["Password"]));
+            }
+            set {
+                this["Password"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string UserName {
+            get {
+                return ((string)(this["UserName"]));
+            }
+            set {
+                this["UserName"] = value;
+            }
+        }
+    }
+}
