@@ -1,9 +1,8 @@
 // Stand-in for the native crop overlay, which is not in this tree and is not rebuilt.
-// It shows no overlay: after the countdown it captures the primary screen and hands it back as an area selection.
+// It shows no overlay (so no timer button for the countdown either): it captures the primary screen and hands it back as an area selection.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -21,9 +20,6 @@ namespace Garsatra.Native
                                      ShowNotification onColorCopy, int countdownMilliseconds)
         {
             OnColorCopy = onColorCopy;
-            if (countdownMilliseconds > 0)
-                Thread.Sleep(countdownMilliseconds);
-
             var bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             using var bitmap = new Bitmap(bounds.Width, bounds.Height);
             using (var graphics = Graphics.FromImage(bitmap))
