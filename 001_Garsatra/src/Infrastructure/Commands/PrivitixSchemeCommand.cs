@@ -7,7 +7,6 @@ using Garsatra.Services.Managers;
 using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Core.Transport;
 using Garsatra.Views.Editor;
-using Garsatra.Views.Storages;
 
 namespace Garsatra.Infrastructure.Commands;
 

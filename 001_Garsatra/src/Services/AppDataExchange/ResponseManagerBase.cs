@@ -8,12 +8,8 @@ namespace Garsatra.Services.AppDataExchange
 
     public abstract class ResponseManagerBase
     {
-        private static uint Message { get; }
-
-        static ResponseManagerBase()
-        {
-            Message = NativeHelper.RegisterWindowMessage(AppDataExchangeConstant.AppMessageName);
-        }
+        // Registered when a response is posted, so saving and reading a response need no window system.
+        private static uint Message => NativeHelper.RegisterWindowMessage(AppDataExchangeConstant.AppMessageName);
 
         public static Task PostResponse(AppDataExchangeCommand cmd)
         {
