@@ -1,7 +1,6 @@
 using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core;
 using Microsoft.Win32;
-using Garsatra.Services.Frontend.BaloonNotifications;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Properties;
 using AsyncAwaitBestPractices;

@@ -1,5 +1,5 @@
 using WpfScreenHelper;
-using Garsatra.Extensions;
+using Garsatra.Infrastructure.Extensions;
 using Garsatra.Infrastructure.Helpers;
 using System.CodeDom.Compiler;
 using System.Windows;

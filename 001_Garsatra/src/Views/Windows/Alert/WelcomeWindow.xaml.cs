@@ -1,5 +1,5 @@
 using WpfScreenHelper;
-using Garsatra.Extensions;
+using Garsatra.Infrastructure.Extensions;
 using Microsoft.Win32;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Properties;

@@ -1,17 +1,10 @@
 using Garsatra.Properties;
 using System.Windows.Input;
 
-namespace Garsatra.Entities.Settings
+namespace Garsatra.Infrastructure.Entities
 {
     public static class HotKeyGestureExtension
     {
-        private static readonly KeyConverter Converter;
-
-        static HotKeyGestureExtension()
-        {
-            Converter = new KeyConverter();
-        }
-
         /// <summary>
         /// Only a real key counts as set; modifiers alone do not.
         /// </summary>
@@ -44,9 +37,15 @@ namespace Garsatra.Entities.Settings
                 return string.Empty;
             }
 
-            // Renames the converter's key names to readable text. Arrow keys become single
-            // characters, and Tab keeps its name with a character appended.
-            string keyToString = Converter.ConvertToString(key);
+            return KeyNameToString(new KeyConverter().ConvertToString(key));
+        }
+
+        /// <summary>
+        /// Renames the converter's key names to readable text. Arrow keys become single
+        /// characters, and Tab keeps its name with a character appended.
+        /// </summary>
+        internal static string KeyNameToString(string keyToString)
+        {
             if (keyToString != null)
             {
                 switch (keyToString)
