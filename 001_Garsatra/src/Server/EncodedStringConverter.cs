@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Core.Data.Helpers;
+using Garsatra.Infrastructure.Helpers;
 
 namespace Garsatra.Server
 {

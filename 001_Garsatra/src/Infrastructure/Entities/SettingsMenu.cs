@@ -4,8 +4,13 @@ namespace Garsatra.Infrastructure.Entities
 	public enum SettingsMenu
 	{
 		General,
+		Interface,
+		Hotkeys,
+		Editor,
 		Video,
 		Accounts,
+		Advanced,
+		Ai,
 		Feedback
 	}
 }

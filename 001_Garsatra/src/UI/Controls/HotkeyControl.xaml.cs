@@ -5,8 +5,8 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Garsatra.Entities.Settings;
-using Garsatra.Extensions;
+using Garsatra.Infrastructure.Entities;
+using Garsatra.Infrastructure.Extensions;
 
 namespace Garsatra.UI.Controls
 {

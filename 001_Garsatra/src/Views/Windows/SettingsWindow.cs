@@ -7,6 +7,7 @@ using Garsatra.Infrastructure.Extensions;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Services.Managers.Logger;
+using Garsatra.UI.Controls;
 
 namespace Garsatra.Views.Windows
 {
@@ -38,6 +39,8 @@ namespace Garsatra.Views.Windows
             // Runs before saving: a TextBox binding normally updates its source only on lost
             // focus, so the edit still being typed would otherwise be left out of the save.
             ForceCloseEditing();
+            // A hotkey still being assigned would otherwise keep MessageServer ignoring hotkeys.
+            HotkeyControl.StopAnyAssigning();
 
             ApplicationSettingsBaseExtension.SaveAllSettingsInstances();
             // The store values outlive the window, so they are reset here so that the next window
