@@ -6,7 +6,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Garsatra.Extensions;
+using Garsatra.Infrastructure.Extensions;
 using Garsatra.Infrastructure.Commands.Base;
 using Garsatra.Infrastructure.Entities;
 using Garsatra.Infrastructure.Helpers;
@@ -47,7 +47,7 @@ public class FilesDroppedCommand : MainCommand
 	/// </summary>
 	protected override void ImplementCommand()
 	{
-		if (!MainCommand.CheckRestricted())
+		if (!CheckRestricted())
 		{
 			FilesDroppedCommandExecute(_filePaths, vb);
 		}

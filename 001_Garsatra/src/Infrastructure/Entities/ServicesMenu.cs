@@ -13,6 +13,8 @@ namespace Garsatra.Infrastructure.Entities
         DropBox,
         Box,
         DigitalOcean,
-        Youtube
+        Youtube,
+        AmazonS3,
+        S3Compatible
     }
 }

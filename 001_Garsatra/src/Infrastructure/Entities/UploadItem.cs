@@ -11,13 +11,14 @@ namespace Garsatra.Infrastructure.Entities
 		/// With no parameterless constructor, Json.NET builds items through this one, matching
 		/// parameter names to JSON property names, so renaming either side breaks stored history.
 		/// </summary>
-		public UploadItem(string name, DateTime date, string urlStorage, string imagePath, string serviceName)
+		public UploadItem(string name, DateTime date, string urlStorage, string imagePath, string serviceName, string aiExplanation = null)
 		{
 			Name = name;
 			Date = date;
 			UrlStorage = urlStorage;
 			ImagePath = imagePath;
 			ServiceName = serviceName;
+			AiExplanation = aiExplanation;
 		}
 
 		public string Name { get; set; }
@@ -32,5 +33,10 @@ namespace Garsatra.Infrastructure.Entities
 		public string ImagePath { get; set; }
 
 		public string ServiceName { get; set; }
+
+		/// <summary>
+		/// What the AI check said about the uploaded image's text; null when it did not run.
+		/// </summary>
+		public string AiExplanation { get; set; }
 	}
 }

@@ -66,7 +66,7 @@ namespace Garsatra.Infrastructure.Entities
 			}
 		}
 
-		private static void AddItemToCollection(string title, string filepath, string linkStorage, string serviceName)
+		private static void AddItemToCollection(string title, string filepath, string linkStorage, string serviceName, string aiExplanation)
 		{
 			string imagePath = null;
 			if (filepath != null)
@@ -84,12 +84,12 @@ namespace Garsatra.Infrastructure.Entities
 				}
 			}
 			
-			AddItemToCollection(new UploadItem(title, DateTime.Now, linkStorage, imagePath, serviceName));
+			AddItemToCollection(new UploadItem(title, DateTime.Now, linkStorage, imagePath, serviceName, aiExplanation));
 		}
 
-		public static void AddItemToCollection(string filePath, string linkStorage, string serviceName)
+		public static void AddItemToCollection(string filePath, string linkStorage, string serviceName, string aiExplanation)
 		{			
-			AddItemToCollection(Path.GetFileName(filePath), filePath, linkStorage, serviceName);
+			AddItemToCollection(Path.GetFileName(filePath), filePath, linkStorage, serviceName, aiExplanation);
 		}
 
 		private static readonly string FolderName = Path.Combine(

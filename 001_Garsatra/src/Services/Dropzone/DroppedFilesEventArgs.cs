@@ -36,4 +36,6 @@ namespace Garsatra.Services.Dropzone
             DropZoneWindow = dropZoneWindow;
         }
     }
+
+    public delegate void DroppedFilesEventHandler(object sender, DroppedFilesEventArgs e);
 }

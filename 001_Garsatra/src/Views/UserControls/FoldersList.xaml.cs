@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Garsatra.Dropzone;
-using Garsatra.Logger;
-using Garsatra.Services.Garsatra.API.Folder;
+using Garsatra.Services.Dropzone;
+using Garsatra.Services.Managers.Logger;
+using Garsatra.Services.Storages.Garsatra.API.Folder;
 
-namespace Garsatra.Editor
+namespace Garsatra.Views.UserControls
 {
     public class ShareEventArgs : EventArgs
     {
