@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
 using Garsatra.Infrastructure.Commands.Base;
-using Garsatra.Views.Editor;
 
 namespace Garsatra.Infrastructure.Commands;
 

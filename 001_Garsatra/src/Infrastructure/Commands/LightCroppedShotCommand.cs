@@ -38,7 +38,7 @@ public class LightCroppedShotCommand : ShotCommand
 
 	protected override void ImplementCommand()
 	{
-		if (!MainCommand.CheckRestricted())
+		if (!CheckRestricted())
 		{
 			MainCommand.ExecuteInMainThread(PrepareCroppedShot);
 		}

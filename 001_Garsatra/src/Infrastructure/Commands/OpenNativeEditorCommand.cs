@@ -392,7 +392,7 @@ namespace Garsatra.Infrastructure.Commands
         var mode = Settings.Default.SnippingToolMode;
 
         // Every mode other than Light, including unknown values, uses the default crop flow.
-        if (mode == SnippingToolMode.Native)
+        if (mode == SnippingToolMode.Full)
         {
           return ProcessDefaultShot(parIndex);
         }

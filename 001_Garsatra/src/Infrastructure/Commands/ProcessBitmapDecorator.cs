@@ -59,7 +59,7 @@ public class ProcessBitmapDecorator : ScreenshotDecorator
 			new EditorOpenCommand(args.Picture, args.Title).Execute();
 			break;
 		case ActionAfterScreenShot.SaveScreenShot:
-			new SaveCommand(args.Picture, args.Title, forceConvertToJPEG: false).Execute();
+			new SaveCommand(args.Picture, args.Title, isIsFromEditor: false).Execute();
 			break;
 		case ActionAfterScreenShot.UploadScreenShot:
 		{

@@ -32,32 +32,7 @@ public class RunInExternalEditorCommand : MainCommand
 			// otherwise the result is reported as failed.
 			if (!string.IsNullOrWhiteSpace(applicationInfo.PathToExecute) && File.Exists(applicationInfo.ComponentPath))
 			{
-				// First form: the whole command is just an exe path, bare or quoted.
-				Regex regex = new Regex("^(?<name>.+\\.(?i:exe))$|^\\\"(?<name>.+\\.(?i:exe))\\\"$");
-				// The command line is a format string whose {0} is the image path.
-				string input = string.Format(applicationInfo.PathToExecute, _filePath);
-				Match match = regex.Match(input);
-				if (match.Success)
-				{
-					System.Diagnostics.Process.Start(match.Groups["name"].Value);
-				}
-				else
-				{
-					// Second form: an exe path, bare or quoted, followed by arguments.
-					regex = new Regex("^(?<name>.+\\.(?i:exe)) (?<args>.+)$|^\\\"(?<name>.+\\.(?i:exe))\\\" (?<args>.+)$");
-					match = regex.Match(input);
-					if (match.Success)
-					{
-						string text = match.Groups["name"].Value;
-						string arguments = match.Groups["args"].Value;
-						System.Diagnostics.Process.Start(text, arguments);
-					}
-					else
-					{
-						// Anything else is passed to Process.Start as written.
-						System.Diagnostics.Process.Start(input);
-					}
-				}
+				System.Diagnostics.Process.Start(GetStartInfo(applicationInfo.PathToExecute, _filePath));
 				isRunOk = true;
 			}
 		}
@@ -67,5 +42,32 @@ public class RunInExternalEditorCommand : MainCommand
 		}
 		// Always raised, so listeners can fall back whenever isRunOk is false.
 		RaiseCommandFinished(new ExternalRunEventArgs(isRunOk));
+	}
+
+	/// <summary>
+	/// What to start for the editor's command line and the image path.
+	/// </summary>
+	internal static System.Diagnostics.ProcessStartInfo GetStartInfo(string pathToExecute, string filePath)
+	{
+		// First form: the whole command is just an exe path, bare or quoted.
+		Regex regex = new Regex("^(?<name>.+\\.(?i:exe))$|^\\\"(?<name>.+\\.(?i:exe))\\\"$");
+		// The command line is a format string whose {0} is the image path.
+		string input = string.Format(pathToExecute, filePath);
+		Match match = regex.Match(input);
+		if (match.Success)
+		{
+			return new System.Diagnostics.ProcessStartInfo(match.Groups["name"].Value);
+		}
+		// Second form: an exe path, bare or quoted, followed by arguments.
+		regex = new Regex("^(?<name>.+\\.(?i:exe)) (?<args>.+)$|^\\\"(?<name>.+\\.(?i:exe))\\\" (?<args>.+)$");
+		match = regex.Match(input);
+		if (match.Success)
+		{
+			string text = match.Groups["name"].Value;
+			string arguments = match.Groups["args"].Value;
+			return new System.Diagnostics.ProcessStartInfo(text, arguments);
+		}
+		// Anything else is passed to Process.Start as written.
+		return new System.Diagnostics.ProcessStartInfo(input);
 	}
 }

@@ -1,7 +1,6 @@
 using EventHook;
 using EventHook.Hooks;
 using Garsatra.Assets.Controls.Feature.Magnifier;
-using Garsatra.Assets.Controls.Feature.Tooltip;
 using Garsatra.Infrastructure.Commands.Base;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Properties;
@@ -215,7 +214,7 @@ namespace Garsatra.Services.SnippingTool
         /// <param name="captureCursor"></param>
         /// <param name="raiseSnipped"></param>
         /// <returns></returns>
-        public static BitmapSource CaptureFullWorkingArea(bool captureCursor, bool raiseSnipped = true)
+        public static BitmapSource CaptureFullWorkingArea(bool captureCursor = false, bool raiseSnipped = true)
         {
             var workingArea = ScreenHelper.GetScreenBounds(); //virtual
             var source = CopyFromScreenRect(new Int32Rect(workingArea.X, workingArea.Y, workingArea.Width, workingArea.Height), captureCursor);

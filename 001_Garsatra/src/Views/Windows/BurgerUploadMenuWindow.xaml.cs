@@ -23,7 +23,7 @@ namespace Garsatra.Views.Windows
 		public BurgerUploadMenuWindow()
 		{
 			InitializeComponent();
-			// Only the Youtube entry is offered in this menu.
+			// The listed kinds are left out of this menu: YouTube takes videos, not images.
 			DataContext = new BurgerUploadMenuViewModel(this, new List<ServicesMenu>(){ ServicesMenu.Youtube});
 		}
 		/// <summary>

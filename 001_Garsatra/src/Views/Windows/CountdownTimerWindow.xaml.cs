@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Garsatra.Infrastructure.Entities;
 using Garsatra.Infrastructure.Helpers;
-using Garsatra.Services.AppDataExchange.MessageServer;
 using Garsatra.Services.Managers;
 using Garsatra.Properties;
 

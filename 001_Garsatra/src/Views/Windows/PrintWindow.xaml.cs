@@ -5,7 +5,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
-using Garsatra.Infrastructure.Extensions.Grid;
+using Garsatra.Printing;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Services.Managers.Logger;
 
