@@ -107,6 +107,24 @@ namespace Garsatra.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Commercial use of Garsatra is not part of the Free Plan. Buy a subscription to go on capturing and uploading..
+        /// </summary>
+        public static string CommercialAlert_Text {
+            get {
+                return ResourceManager.GetString("CommercialAlert_Text", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subscription required.
+        /// </summary>
+        public static string CommercialAlert_Title {
+            get {
+                return ResourceManager.GetString("CommercialAlert_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Click to capture a window
         ///Click and drag to capture an area of the screen
         ///Alt - capture with a delay
