@@ -11,6 +11,8 @@ namespace Garsatra.ViewModels
         public AlertViewModel(AlertParameters parameters)
         {
             Parameters = parameters;
+            // A window closed without one of its buttons counts as cancelled.
+            Parameters.DialogResult.ClickedButton = ButtonType.Cancel;
 
             OKClickCommand = new DelegateCommand
             {
@@ -23,17 +25,20 @@ namespace Garsatra.ViewModels
                     {
                         Parameters.TextboxOnAcceptAction?.Invoke(Parameters.DialogResult.TextboxText);
                     }
-                }
+                },
+                CommandActionWithParameter = _ => Parameters.DialogResult.ClickedButton = ButtonType.Accept
             };
 
             CancelClickCommand = new DelegateCommand
             {
-                CommandAction = Parameters.CancelButtonAction
+                CommandAction = Parameters.CancelButtonAction,
+                CommandActionWithParameter = _ => Parameters.DialogResult.ClickedButton = ButtonType.Cancel
             };
 
             ExtraButtonClickCommand = new DelegateCommand
             {
-                CommandAction = Parameters.ExtraButtonAction
+                CommandAction = Parameters.ExtraButtonAction,
+                CommandActionWithParameter = _ => Parameters.DialogResult.ClickedButton = ButtonType.Extra
             };
         }
 
@@ -45,8 +50,9 @@ namespace Garsatra.ViewModels
             // property name is not found, nothing happens.
             set
             {
+                Parameters.DialogResult.CheckboxState = value;
                 var target = Parameters.CheckboxTarget;
-                target.GetType().GetProperty(Parameters.CheckboxTargetPropname)?.SetValue(Parameters.CheckboxTarget, value);
+                target?.GetType().GetProperty(Parameters.CheckboxTargetPropname)?.SetValue(Parameters.CheckboxTarget, value);
             }
         }
 

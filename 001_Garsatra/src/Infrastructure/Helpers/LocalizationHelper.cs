@@ -12,7 +12,7 @@ namespace Garsatra.Infrastructure.Helpers
             var systemCulture = CultureInfo.CurrentUICulture;
             // The culture list must be loaded before SetSystemsLanguage checks
             // MergedAvailableCultures.
-            ResxLocalizationProvider.Instance.UpdateCultureList("Garsatra.Library", nameof(Strings));
+            ResxLocalizationProvider.Instance.UpdateCultureList("Garsatra", nameof(Strings));
             LocalizeDictionary.Instance.IncludeInvariantCulture = false;
             LocalizeDictionary.Instance.OutputMissingKeys = true;
             LocalizeDictionary.Instance.SetCurrentThreadCulture = true;

@@ -51,18 +51,9 @@ namespace Garsatra.Services.Managers
                     return;
                 }
 
-                // A stored date in the future (clock changed) does not block sending; the date is
-                // simply rewritten after success.
-                if (Settings.Default.SgsDate.Date > DateTime.UtcNow.Date)
-                    updateDate = true;
-                else
-                {
-                    // Example: last sent 10:00 yesterday, now 09:00 today gives 23 hours, so
-                    // nothing is sent.
-                    if ((DateTime.UtcNow - Settings.Default.SgsDate).TotalHours < 24)
-                        return;
-                    updateDate = true;
-                }
+                if (!IsReportDue(Settings.Default.SgsDate, DateTime.UtcNow))
+                    return;
+                updateDate = true;
             }
             catch
             {
@@ -78,27 +69,7 @@ namespace Garsatra.Services.Managers
                 await DataHubRequest.SendPingEvent();
 
                 var response = await SgsReportRequest.Send();
-                switch (response.Result)
-                {
-                    // Result codes not listed, and code 1 for accounts that are neither free nor
-                    // banned, leave SgsState unchanged.
-                    case 0:
-                        Settings.Default.SgsState = SgsState.None;
-                        break;
-                    case 1:
-                        if (LicenseManager.FreeAccount || LicenseManager.BannedAccount)
-                        {
-                            Settings.Default.SgsState = SgsState.Banned;
-                        }
-
-                        break;
-                    case 2:
-                        Settings.Default.SgsState = SgsState.ForceUpdate;
-                        break;
-                    case 4:
-                        Settings.Default.SgsState = SgsState.LoginRequired;
-                        break;
-                }
+                Settings.Default.SgsState = NextState(response.Result, Settings.Default.SgsState);
 
                 // The date only advances after a successful report, so a failed request is retried
                 // on the next tick.
@@ -111,6 +82,35 @@ namespace Garsatra.Services.Managers
             catch (Exception ex)
             {
                 LogManager.WriteExceptionToLog(ex, nameof(SendData));
+            }
+        }
+
+        /// <summary>
+        /// A stored date in the future (clock changed) does not block sending; the date is simply
+        /// rewritten after success. Example: last sent 10:00 yesterday, now 09:00 today gives 23
+        /// hours, so nothing is sent.
+        /// </summary>
+        internal static bool IsReportDue(DateTime lastReport, DateTime now)
+        {
+            return lastReport.Date > now.Date || (now - lastReport).TotalHours >= 24;
+        }
+
+        internal static SgsState NextState(int result, SgsState current)
+        {
+            switch (result)
+            {
+                // Result codes not listed, and code 1 for accounts that are neither free nor
+                // banned, leave SgsState unchanged.
+                case 0:
+                    return SgsState.None;
+                case 1:
+                    return LicenseManager.FreeAccount || LicenseManager.BannedAccount ? SgsState.Banned : current;
+                case 2:
+                    return SgsState.ForceUpdate;
+                case 4:
+                    return SgsState.LoginRequired;
+                default:
+                    return current;
             }
         }
 

@@ -3,6 +3,8 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Windows;
+using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace Garsatra.Views.Windows.Notifications
 {
@@ -29,6 +31,28 @@ namespace Garsatra.Views.Windows.Notifications
             // Shows the window while the collection holds items and hides it when it empties;
             // Invoke marshals the change onto the UI thread.
             Dispatcher.Invoke(() => { Visibility = ((ObservableCollection<Notification>)sender).Count == 0 ? Visibility.Hidden : Visibility.Visible; });
+
+            // Each new notification goes away after its hide delay.
+            foreach (Notification notification in e.NewItems ?? new Notification[0])
+            {
+                var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(notification.TimeToHideMsec) };
+                timer.Tick += (_, _) =>
+                {
+                    timer.Stop();
+                    NotificationsCollection.Remove(notification);
+                };
+                timer.Start();
+            }
+        }
+
+        /// <summary>
+        /// A click closes the notification and runs its action.
+        /// </summary>
+        private void Notification_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            var notification = (Notification)((FrameworkElement)sender).DataContext;
+            NotificationsCollection.Remove(notification);
+            notification.ClickAction?.Invoke();
         }
 
         /// <summary>
