@@ -14,6 +14,9 @@ namespace OSVersionExtension
         {
             get
             {
+                // No registry off Windows: such a system is no Windows Server.
+                if (!System.OperatingSystem.IsWindows())
+                    return false;
                 var type = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "InstallationType", null) as string;
                 return type != null && type.StartsWith("Server", StringComparison.OrdinalIgnoreCase);
             }
