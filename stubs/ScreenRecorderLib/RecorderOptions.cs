@@ -1,4 +1,6 @@
 // Stand-in for ScreenRecorderLib's recording options: plain values the stand-in recorder keeps.
+using System;
+
 namespace ScreenRecorderLib
 {
     public class RecorderOptions
@@ -12,6 +14,11 @@ namespace ScreenRecorderLib
         public VideoOptions VideoOptions { get; set; }
         public DisplayOptions DisplayOptions { get; set; }
         public MouseOptions MouseOptions { get; set; }
+
+        /// <summary>
+        /// The window to record; IntPtr.Zero records the DisplayOptions area.
+        /// </summary>
+        public IntPtr WindowHandle { get; set; }
     }
 
     public class AudioOptions

@@ -12,6 +12,7 @@ using Garsatra.Infrastructure.Facades;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Properties;
 using Garsatra.Services.Managers;
+using Logger = Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Garsatra.Transport;
 using Garsatra.ViewModels.Base;
 using Garsatra.ViewModels.RecordVideo;

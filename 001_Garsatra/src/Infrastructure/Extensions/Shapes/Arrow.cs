@@ -1,10 +1,5 @@
-using Garsatra.Annotated;
-using Garsatra.Annotated.Utils;
-using Garsatra.Model;
 using Garsatra.Services;
 using Garsatra.Services.Files;
-using Garsatra.ViewModel.Image;
-using Garsatra.Services.Media;
 using System;
 using System.Windows;
 using System.Windows.Controls;

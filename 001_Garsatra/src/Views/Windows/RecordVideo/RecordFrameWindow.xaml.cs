@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using Garsatra.Helpers.RecordVideoHelpers;
 using Garsatra.Infrastructure.Helpers;
-using Garsatra.Native.Helpers;
 using Garsatra.Properties;
 using WpfScreenHelper;
 

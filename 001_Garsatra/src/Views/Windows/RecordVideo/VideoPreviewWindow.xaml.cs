@@ -1,4 +1,3 @@
-using Garsatra.Extensions;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Managers.Logger;

@@ -1,0 +1,37 @@
+using System;
+using System.Windows;
+using System.Windows.Media;
+
+namespace Garsatra.Infrastructure.Extensions.Shapes {
+    /// <summary>
+    /// A shape from one point to another.
+    /// </summary>
+    public abstract class Line : Shape {
+        protected Point realStart;
+        protected Point realEnd;
+
+        /// <summary>
+        /// Set when start and end have swapped roles after an edit.
+        /// </summary>
+        protected bool modified;
+
+        /// <summary>
+        /// Drawn at the given zoom: the width is divided by the zoom, and a scaleX/scaleY other
+        /// than 1 shows the shape resized.
+        /// </summary>
+        protected Line(ShapeParameters pars, double scale, double scaleX, double scaleY, uint shapeid)
+            : base(pars, pars.Width / scale, shapeid) {
+            if (scaleX != 1 || scaleY != 1) {
+                resizeTransform = new ScaleTransform(scaleX, scaleY);
+                realWidthFractor = Math.Sqrt(scaleX * scaleY);
+            }
+        }
+
+        /// <summary>
+        /// Without useRealWidth the width comes from the parameters.
+        /// </summary>
+        protected Line(ShapeParameters pars, double realWidth, uint shapeid, bool useRealWidth)
+            : base(pars, useRealWidth ? realWidth : pars.Width, shapeid) {
+        }
+    }
+}
