@@ -21,6 +21,7 @@ using Garsatra.Services.Storages.OneDrive;
 using Garsatra.Services.Storages.pCloud;
 using Garsatra.Services.Storages.YouTube;
 using Garsatra.ViewModels.Base;
+using LicenseManager = Garsatra.Services.Managers.LicenseManager;
 
 namespace Garsatra.ViewModels.UserControls.Settings
 {
