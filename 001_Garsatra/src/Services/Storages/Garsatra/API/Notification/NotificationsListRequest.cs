@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Garsatra.Extensions;
+using Garsatra.Infrastructure.Extensions;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core.Transport;

@@ -21,4 +21,10 @@ namespace Garsatra.Services.Storages.Garsatra.API.File.MultipartUpload
             return JsonConvert.DeserializeObject<ConfirmResponse>(await HttpRequests.PostRequest(GarsatraConstants.ApiDomain + "/rpc/file/multipart_upload/confirm", dictionary));
         }
     }
+
+    public sealed class ConfirmResponse : Core.Transport.Response
+    {
+        [JsonProperty("file_id")]
+        public string FileId { get; set; }
+    }
 }
