@@ -150,10 +150,10 @@ namespace GarsatraCloud
 						LoginPage(response, HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body)));
 					else if (request.HttpMethod == "PUT" && parts.Length == 3 && parts[0] == "upload")
 						PutPart(response, parts[1], int.Parse(parts[2]), body);
-					else if (request.HttpMethod == "GET" && parts.Length == 2 && (parts[0] == "file" || parts[0] == "direct"))
-						ServeFile(response, parts[1], null);
 					else if (request.HttpMethod == "GET" && path == "/file/download")
-						ServeFile(response, request.QueryString["id"], Owner(request.QueryString["access_token"]) ?? new Account());
+						ServeFile(response, request.QueryString["id"], true, Owner(request.QueryString["access_token"]));
+					else if (request.HttpMethod == "GET" && parts.Length == 2 && (parts[0] == "file" || parts[0] == "direct"))
+						ServeFile(response, parts[1], false, null);
 					else if (request.HttpMethod == "POST")
 						Json(response, Api(path, body.Length == 0 ? new JsonObject() : JsonNode.Parse(body).AsObject()));
 					else
@@ -275,9 +275,9 @@ namespace GarsatraCloud
 		/// <summary>
 		/// Links serve the file to anyone; the download request serves only its owner.
 		/// </summary>
-		void ServeFile(HttpListenerResponse response, string fileId, Account owner)
+		void ServeFile(HttpListenerResponse response, string fileId, bool ownerOnly, Account account)
 		{
-			if (fileId == null || !_files.TryGetValue(fileId, out var file) || (owner != null && file.Owner != owner))
+			if (fileId == null || !_files.TryGetValue(fileId, out var file) || (ownerOnly && file.Owner != account))
 			{
 				response.StatusCode = 404;
 				return;

@@ -66,7 +66,7 @@ namespace Garsatra.Services
         public static async Task Init()
         {
             if (!string.IsNullOrEmpty(Settings.Default.NotificationsCollection) &&
-                Settings.Default.NotificationsCollection.IsValidJson())
+                SerializationHelper.IsValidJson(Settings.Default.NotificationsCollection))
                 NotificationsCollection =
                     JsonConvert.DeserializeObject<List<Notification>>(Settings.Default.NotificationsCollection);
 

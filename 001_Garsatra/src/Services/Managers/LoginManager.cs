@@ -174,7 +174,7 @@ namespace Garsatra.Services.Managers
 
             // The token is stored encrypted, and this encrypted form is what gets appended to
             // SgsData.
-            Properties.Garsatra.Default.Token = response.Token.Encrypt();
+            Properties.Garsatra.Default.Token = CryptoHelper.Encrypt(response.Token);
             Properties.Garsatra.Default.Save();
 
             Settings.Default.SgsData ??= new System.Collections.Generic.List<string>();
