@@ -1,6 +1,7 @@
 // Stand-in for the Garsatra cloud (the maker's server): the accounts it is given, sign-in with a password,
-// folders, multipart uploads joined into files, and links that serve them. Every account is on the free,
-// unpaid plan, which refuses paid features (creating folders); only SetPaid, called by a test, changes that.
+// folders, multipart uploads joined into files, links that serve them and short links. Every account is on
+// the free, unpaid plan, which refuses paid features (creating folders); only SetPaid, called by a test,
+// changes that.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,7 @@ namespace GarsatraCloud
 		readonly Dictionary<string, Account> _tokens = new Dictionary<string, Account>();
 		readonly Dictionary<string, Upload> _uploads = new Dictionary<string, Upload>();
 		readonly Dictionary<string, StoredFile> _files = new Dictionary<string, StoredFile>();
+		readonly Dictionary<string, string> _shortLinks = new Dictionary<string, string>();
 
 		/// <summary>
 		/// Both the API and the site (sign-in page, file links) answer here.
@@ -154,6 +156,8 @@ namespace GarsatraCloud
 						ServeFile(response, request.QueryString["id"], true, Owner(request.QueryString["access_token"]));
 					else if (request.HttpMethod == "GET" && parts.Length == 2 && (parts[0] == "file" || parts[0] == "direct"))
 						ServeFile(response, parts[1], false, null);
+					else if (request.HttpMethod == "GET" && parts.Length == 2 && parts[0] == "s" && _shortLinks.TryGetValue(parts[1], out var target))
+						response.Redirect(target);
 					else if (request.HttpMethod == "POST")
 						Json(response, Api(path, body.Length == 0 ? new JsonObject() : JsonNode.Parse(body).AsObject()));
 					else
@@ -187,6 +191,13 @@ namespace GarsatraCloud
 				var token = NewId();
 				_tokens[token] = grant.Account;
 				return new { result = true, access_token = token, user = User(grant.Account) };
+			}
+
+			if (path == "/short_link/create")
+			{
+				var code = NewId().Substring(0, 8);
+				_shortLinks[code] = (string)values["url"];
+				return new { result = true, url = $"{Address}/s/{code}" };
 			}
 
 			var account = Owner((string)values["access_token"]);
