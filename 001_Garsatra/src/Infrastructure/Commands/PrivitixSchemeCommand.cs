@@ -6,7 +6,6 @@ using Garsatra.Services.AppDataExchange;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Core.Transport;
-using Garsatra.Views.Editor;
 
 namespace Garsatra.Infrastructure.Commands;
 

@@ -5,7 +5,6 @@ using Garsatra.Services.AppDataExchange;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Garsatra.API.File;
-using Garsatra.Views.Editor;
 
 namespace Garsatra.Infrastructure.Commands
 {
