@@ -7,12 +7,11 @@ namespace Garsatra.Services.Storages.Garsatra
     {
         private static LaunchConfig _config;
         /// <summary>
-        /// Resolved lazily on first use; without a host the cloud's addresses come from the
-        /// Garsatra settings.
+        /// Resolved lazily on first use, so the host must be built before any member here is read.
         /// </summary>
-        private static LaunchConfig Config => _config ??= HostHelper.Host?.Services.GetRequiredService<LaunchConfig>() ?? new LaunchConfig();
-        public static string ApiDomain => Config.ApiDomain ?? Properties.Garsatra.Default.ApiDomain;
-        public static string BaseDomain => Config.BaseDomain ?? Properties.Garsatra.Default.BaseDomain;
+        private static LaunchConfig Config => _config ??= HostHelper.Host.Services.GetRequiredService<LaunchConfig>();
+        public static string ApiDomain => Config.ApiDomain ?? "https://api.snapcloud.example";
+        public static string BaseDomain => Config.BaseDomain ?? "https://snapcloud.example";
         public static string UpdateApiDomain => Config.UpdateApiDomain ?? "https://static.snapcloud.example/release";
         public static string DataHubUrl => Config.DataHubUrl ?? "https://datahub.snapcloud.example";
 
