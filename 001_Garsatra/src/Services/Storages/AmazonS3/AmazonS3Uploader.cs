@@ -9,7 +9,6 @@ using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Core;
 using Amazon;
 using Amazon.S3;
-using Amazon.S3.IO;
 using Amazon.S3.Model;
 using Amazon.S3.Transfer;
 using Amazon.S3.Util;
@@ -260,17 +259,24 @@ namespace Garsatra.Services.Storages.AmazonS3
             try
             {
                 var path = PrepareS3Folder(service.Path);
-                var dir = new S3DirectoryInfo(s3Client, ((S3Storage) service).SelectedBucket, path);
-                // S3DirectoryInfo.GetFiles is synchronous, so it runs on a worker thread to keep
-                // the caller free.
-                var files = await Task.Factory.StartNew(() => dir.GetFiles());
-
-                foreach (var file in files)
+                var request = new ListObjectsV2Request
                 {
-                    // Only the names directly under the prefix are collected, for
-                    // UploaderHelper.GetNewFileName to avoid.
-                    fileNameCollection.Add(file.Name);
-                }
+                    BucketName = ((S3Storage) service).SelectedBucket,
+                    Prefix = string.IsNullOrEmpty(path) ? path : path + "/",
+                    Delimiter = "/"
+                };
+                ListObjectsV2Response files;
+                do
+                {
+                    files = await s3Client.ListObjectsV2Async(request);
+                    foreach (var file in files.S3Objects ?? new List<S3Object>())
+                    {
+                        // Only the names directly under the prefix are collected, for
+                        // UploaderHelper.GetNewFileName to avoid.
+                        fileNameCollection.Add(Path.GetFileName(file.Key));
+                    }
+                    request.ContinuationToken = files.NextContinuationToken;
+                } while (files.IsTruncated == true);
 
                 return fileNameCollection;
             }

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Amazon;
 using Amazon.Runtime;
 using Amazon.S3;
-using Amazon.S3.IO;
 using Amazon.S3.Model;
 using Amazon.S3.Transfer;
 using Amazon.S3.Util;
@@ -155,7 +154,7 @@ namespace Garsatra.Services.Storages.S3Compatible
             if (string.IsNullOrEmpty(CryptoHelper.Decrypt(service.Password, nameof(Validate))))
                 throw new ArgumentNullException(nameof(service.Password), "Invalid secret access key");
             if (((S3Storage) service).Region == null)
-                throw new ArgumentNullException(nameof(((S3Storage) service).Region), "Invalid region");
+                throw new ArgumentNullException(nameof(S3Storage.Region), "Invalid region");
         }
 
         private static async Task<bool> EnsureBucketAvailable(ServiceStorage service)
@@ -234,11 +233,21 @@ namespace Garsatra.Services.Storages.S3Compatible
 
             using (var s3Client = new AmazonS3Client(service.Login, CryptoHelper.Decrypt(service.Password, nameof(GetExistingFileNames)), config))
             {
-                var dir = new S3DirectoryInfo(s3Client, ((S3Storage) service).SelectedBucket,
-                    PrepareS3Folder(service.Path));
-                // GetFiles is synchronous, so it runs on a separate task. An empty Path lists the
-                // bucket root.
-                foreach (var fi in await Task.Factory.StartNew(() => dir.GetFiles())) names.Add(fi.Name);
+                var folder = PrepareS3Folder(service.Path);
+                // An empty Path lists the bucket root.
+                var request = new ListObjectsV2Request
+                {
+                    BucketName = ((S3Storage) service).SelectedBucket,
+                    Prefix = string.IsNullOrEmpty(folder) ? folder : folder + "/",
+                    Delimiter = "/"
+                };
+                ListObjectsV2Response files;
+                do
+                {
+                    files = await s3Client.ListObjectsV2Async(request);
+                    foreach (var fi in files.S3Objects ?? new List<S3Object>()) names.Add(System.IO.Path.GetFileName(fi.Key));
+                    request.ContinuationToken = files.NextContinuationToken;
+                } while (files.IsTruncated == true);
             }
 
             return names;

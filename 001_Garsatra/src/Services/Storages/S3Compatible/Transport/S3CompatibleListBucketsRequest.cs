@@ -15,19 +15,19 @@ namespace Garsatra.Services.Storages.S3Compatible.Transport
         /// Returns null both when the server lists no buckets and when the request throws, so
         /// callers cannot tell an empty server from a failure and must check for null before use.
         /// </summary>
-        public static async Task<List<S3Bucket>> ListBuckets(Garsatra.Infrastructure.Storages.ServiceStorage service)
+        public static async Task<List<S3Bucket>> ListBuckets(global::Garsatra.Infrastructure.Storages.ServiceStorage service)
         {
             var awsConfig = new AmazonS3Config()
             {
                 RegionEndpoint = RegionEndpoint.USEast1,
-                ServiceURL = Garsatra.Infrastructure.Helpers.UploaderHelper.FormatHostPort(service.Host, Convert.ToInt32(service.Port)),
+                ServiceURL = global::Garsatra.Infrastructure.Helpers.UploaderHelper.FormatHostPort(service.Host, Convert.ToInt32(service.Port)),
                 ForcePathStyle = true,
             };
 
 
             // Created before the try, so a bad port or a failed decrypt throws to the caller
             // instead of being logged.
-            using var s3Client = new AmazonS3Client(service.Login, Garsatra.Infrastructure.Helpers.CryptoHelper.Decrypt(service.Password, "ListBuckets"), awsConfig);
+            using var s3Client = new AmazonS3Client(service.Login, global::Garsatra.Infrastructure.Helpers.CryptoHelper.Decrypt(service.Password, "ListBuckets"), awsConfig);
 
             try
             {
