@@ -35,12 +35,12 @@ namespace Garsatra.Services.Providers
         {
             // Every call goes through ApplicationManager, so it needs the application drop zone to
             // exist by then.
-            ApplicationManager.Instance.AppDropZone.SetProgress(key, value, text);
+            ApplicationManager.Instance.AppDropZone?.SetProgress(key, value, text);
         }
 
         public void HideProgress(Guid key)
         {
-            ApplicationManager.Instance.AppDropZone.HideProgress(key);
+            ApplicationManager.Instance.AppDropZone?.HideProgress(key);
         }
     }
 }
