@@ -319,7 +319,7 @@ namespace Garsatra
 					               {
 						               NotificationManager.ShowSimpleText(Strings.NotifText_referral, null,
 							               3000,
-							               () => { System.Diagnostics.Process.Start("https://help.example/articles/referral-program"); },
+							               () => { System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/referral-program") { UseShellExecute = true }); },
 							               Strings.NotifImage_referral);
 						               showedOtn.Add("Refferal welcome");
 						               Settings.Default.ShowedOtn = JsonConvert.SerializeObject(showedOtn);
@@ -371,29 +371,29 @@ namespace Garsatra
 				case 0:
 					text = Strings.NotifText_brush;
 					imageUri = Strings.NotifImage_brush;
-					action = () => System.Diagnostics.Process.Start("https://help.example/articles/highlight-text");
+					action = () => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/highlight-text") { UseShellExecute = true });
 					return;
 				case 1:
 					text = Strings.NotifText_dropzone;
 					imageUri = Strings.NotifImage_dropzone;
-					action = () => System.Diagnostics.Process.Start("https://help.example/articles/dropzone");
+					action = () => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/dropzone") { UseShellExecute = true });
 					return;
 				case 2:
 					text = Strings.NotifText_hotkey;
 					imageUri = Strings.NotifImage_hotkey;
-					action = () => System.Diagnostics.Process.Start("https://help.example/articles/hotkeys");
+					action = () => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/hotkeys") { UseShellExecute = true });
 					return;
 				case 3:
 					text = Strings.NotifText_timer;
 					imageUri = Strings.NotifImage_timer;
-					action = () => System.Diagnostics.Process.Start("https://help.example/articles/capturing-dynamic-elements");
+					action = () => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/capturing-dynamic-elements") { UseShellExecute = true });
 					return;
 			}
 			// The switch has no default, so these lines give the out parameters a value on every
 			// path.
 			text = Strings.NotifText_brush;
 			imageUri = Strings.NotifImage_brush;
-			action = () => System.Diagnostics.Process.Start("https://help.example/articles/highlight-text");
+			action = () => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://help.example/articles/highlight-text") { UseShellExecute = true });
 		}
 
 		private void CheckGarsatraURLscheme()

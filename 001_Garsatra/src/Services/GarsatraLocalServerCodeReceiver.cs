@@ -34,7 +34,7 @@ namespace Garsatra.Services {
 				listener.Start();
 
 				_Logger.Debug("Open a browser with \"{0}\" URL", authorizationUrl);
-				Process.Start(authorizationUrl);
+				Process.Start(new ProcessStartInfo(authorizationUrl) { UseShellExecute = true });
 
 				var context = await listener.GetContextAsync().ConfigureAwait(false);
 				var coll = context.Request.QueryString;

@@ -47,7 +47,7 @@ namespace Garsatra.ViewModels
                         // A null or non-string parameter becomes an empty string, which
                         // Process.Start rejects. That exception, like any failure to launch, is
                         // only logged.
-                        Process.Start(obj as string ?? string.Empty);
+                        Process.Start(new ProcessStartInfo(obj as string ?? string.Empty) { UseShellExecute = true });
                     } catch (Exception exc) {
                         LogManager.WriteExceptionToLog(exc, "");
                     }

@@ -256,7 +256,7 @@ namespace Garsatra.Infrastructure.Commands
           else
           {
             // Anything else is passed whole to the shell, which resolves it by association.
-            Process.Start(findPath);
+            Process.Start(new ProcessStartInfo(findPath) { UseShellExecute = true });
           }
         }
 

@@ -120,7 +120,7 @@ namespace Garsatra.Services.Managers
                 var url = string.Format(loginRequestUrl, UrlHelper.Encode(response.State));
                 // State is saved before the browser opens so the redirect can be matched to it.
                 _state = response.State;
-                Process.Start(url);
+                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -522,7 +522,7 @@ namespace Garsatra.Views.Windows
                     {
                         // Neither pattern matched, so the whole command goes to Process.Start as
                         // one file name, which the shell opens.
-                        System.Diagnostics.Process.Start(cmd);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(cmd) { UseShellExecute = true });
                     }
                 }
 

@@ -60,7 +60,7 @@ namespace Garsatra.Infrastructure.Commands.Alert
 			}
 
 			AlertManager.CreateAlert(Strings.TrialAlert_TitleEnded, Strings.TrialAlert_Ended, Strings.TrialAlert_CanContinue)
-				.WithAcceptButton(Strings.TrialAlert_BuySub, () => { Process.Start("https://store.example/pay"); })
+				.WithAcceptButton(Strings.TrialAlert_BuySub, () => { Process.Start(new ProcessStartInfo("https://store.example/pay") { UseShellExecute = true }); })
 				.WithCancelButton(Strings.TrialAlert_ContinueButton).ShowDialog();
 
 			// Saving the key keeps the alert from showing again after a restart.

@@ -29,7 +29,7 @@ namespace Garsatra.Infrastructure.Commands.ContextMenu
 			// Shell launch failures are logged and swallowed.
 			try
 			{
-				var sInfo = new ProcessStartInfo(link);
+				var sInfo = new ProcessStartInfo(link) { UseShellExecute = true };
 				var process = new Process
 				{
 					StartInfo = sInfo

@@ -35,7 +35,7 @@ namespace Garsatra.Infrastructure.Commands.Settings
 						//open URL in a browser
 						if (parameter is string link)
 						{
-							Process.Start(link);
+							Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
 							// Opening a link also closes the settings popup.
 							Stores.Settings.SettingsWindowStore.IsPopUpOpened = false;
 						}

@@ -300,7 +300,7 @@ namespace Garsatra.Services.Storages.Core
 				try
 				{
 					// Opens the share link, or the plain URL when there is no share link.
-					Process.Start(string.IsNullOrEmpty(urlShare) ? url : urlShare);
+					Process.Start(new ProcessStartInfo(string.IsNullOrEmpty(urlShare) ? url : urlShare) { UseShellExecute = true });
 				}
 				catch (Exception ex)
 				{
@@ -444,7 +444,7 @@ namespace Garsatra.Services.Storages.Core
 			try
 			{
 				// The uploaded URL is encoded before being appended to the target's share prefix.
-				Process.Start($"{shareLink}{UrlHelper.Encode(result.Url)}");
+				Process.Start(new ProcessStartInfo($"{shareLink}{UrlHelper.Encode(result.Url)}") { UseShellExecute = true });
 			}
 			catch (Exception ex)
 			{

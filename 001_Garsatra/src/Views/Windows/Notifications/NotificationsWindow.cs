@@ -81,7 +81,7 @@ namespace Garsatra.Views.Windows.Notifications
             {
                 ClickAction = () =>
                 {
-                    Process.Start(url);
+                    Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
                 },
                 Title = title,
                 Text = text,

@@ -27,7 +27,7 @@ namespace Garsatra.ViewModels.UserControls.Settings.Accounts
                 {
                     // Passing a URL to Process.Start opens it in the default browser, because .NET
                     // Framework uses shell execute by default.
-                    Process.Start("https://security.google.com/settings/security/permissions");
+                    Process.Start(new ProcessStartInfo("https://security.google.com/settings/security/permissions") { UseShellExecute = true });
                 }
             });
 
