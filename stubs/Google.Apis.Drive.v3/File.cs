@@ -1,8 +1,12 @@
-// Stand-in for Google.Apis.Drive.v3.Data.File: the app passes upload links around in it; no Drive request is made.
+// Stand-in for Google.Apis.Drive.v3.Data.File: the Drive API's file resource, with the fields the app reads.
 namespace Google.Apis.Drive.v3.Data
 {
     public class File
     {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
         /// <summary>
         /// The link that opens the file in a browser.
         /// </summary>

@@ -15,6 +15,10 @@ namespace Garsatra.Infrastructure.Entities
         DigitalOcean,
         Youtube,
         AmazonS3,
-        S3Compatible
+        S3Compatible,
+        GoogleDrive,
+        GoogleCloud,
+        OneDrive,
+        pCloud
     }
 }

@@ -18,9 +18,9 @@ using Garsatra.Services.Managers;
 using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Core;
 using Garsatra.Services.Storages.Core.Transport;
-using Garsatra.Services.Storages.Garsatra.Providers;
 using StorageProject = Garsatra.Infrastructure.Storages.GoogleStorageProject;
 using EncryptionKey = Google.Cloud.Storage.V1.EncryptionKey;
+using ProjectsResource = Google.Apis.CloudResourceManager.v1.ProjectsResource;
 
 namespace Garsatra.Services.Storages.Google_Cloud
 {
@@ -332,7 +332,7 @@ namespace Garsatra.Services.Storages.Google_Cloud
         /// Strips all leading and trailing slashes and joins with "/", e.g. "/shots/2/" and "a.png"
         /// give "shots/2/a.png"; a blank folder gives just the file name.
         /// </summary>
-        static string PrepareCloudFolder(string folder, string filename = null)
+        internal static string PrepareCloudFolder(string folder, string filename = null)
         {
             var result = folder;
 

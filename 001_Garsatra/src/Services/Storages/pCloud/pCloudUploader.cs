@@ -1,3 +1,4 @@
+using Flurl;
 using Flurl.Http;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Infrastructure.Storages;
@@ -35,6 +36,11 @@ namespace Garsatra.Services.Storages.pCloud
         private string _authCode;
 
         /// <summary>
+        /// Scheme of the API calls on Host; tests point them at a plain HTTP server on loopback.
+        /// </summary>
+        internal static string ApiScheme { get; set; } = "https";
+
+        /// <summary>
         /// Checks the connection first, so an unauthenticated storage may open the browser sign-in
         /// before any file is read.
         /// </summary>
@@ -59,7 +65,7 @@ namespace Garsatra.Services.Storages.pCloud
                 // size.
                 var stream = File.ReadAllBytes(args.FilePath);
 
-                var uploadFileRequest = $"https://{pCloudService.Host}/uploadfile"
+                var uploadFileRequest = $"{ApiScheme}://{pCloudService.Host}/uploadfile"
                     .SetQueryParams(new
                     {
                         auth = CryptoHelper.Decrypt(pCloudService.Token, nameof(UploadFile)),
@@ -89,7 +95,7 @@ namespace Garsatra.Services.Storages.pCloud
                 var result = string.Empty;
                 if (pCloudService.IsPublicLinks)
                 {
-                    var getPublicLinkRequest = $"https://{pCloudService.Host}/getfilepublink"
+                    var getPublicLinkRequest = $"{ApiScheme}://{pCloudService.Host}/getfilepublink"
                         .SetQueryParams(new
                         {
                             auth = CryptoHelper.Decrypt(pCloudService.Token, nameof(UploadFile)),
@@ -177,7 +183,7 @@ namespace Garsatra.Services.Storages.pCloud
                                 _authCode = null;
 
                                 // Receive full user info
-                                var userInfo = await $"https://{pCloudService.Host}/userinfo"
+                                var userInfo = await $"{ApiScheme}://{pCloudService.Host}/userinfo"
                                     .SetQueryParams(new { auth = CryptoHelper.Decrypt(pCloudService.Token, nameof(CheckConnection)) })
                                     .GetJsonAsync<pCloudUserRequestResponse>(cancellationToken: tokenSource.Token);
 
@@ -226,7 +232,7 @@ namespace Garsatra.Services.Storages.pCloud
             {
                 var pCloudService = (pCloudStorage)service;
 
-                var listFolderRequest = $"https://{pCloudService.Host}/listfolder"
+                var listFolderRequest = $"{ApiScheme}://{pCloudService.Host}/listfolder"
                     .SetQueryParams(new
                     {
                         auth = CryptoHelper.Decrypt(pCloudService.Token, nameof(ListFoldersAndFill)),
