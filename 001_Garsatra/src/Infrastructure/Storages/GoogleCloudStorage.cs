@@ -7,6 +7,7 @@ using Garsatra.Infrastructure.Entities;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core;
 using Garsatra.Services.Storages.Google_Cloud;
+using LicenseManager = Garsatra.Services.Managers.LicenseManager;
 
 namespace Garsatra.Infrastructure.Storages
 {

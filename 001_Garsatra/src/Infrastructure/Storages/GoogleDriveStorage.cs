@@ -9,6 +9,7 @@ using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core;
 using Garsatra.Services.Storages.Google_Drive;
 using DriveFile = Google.Apis.Drive.v3.Data.File;
+using LicenseManager = Garsatra.Services.Managers.LicenseManager;
 
 namespace Garsatra.Infrastructure.Storages
 {

@@ -8,6 +8,7 @@ using Garsatra.Infrastructure.Helpers;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core;
 using Garsatra.Services.Storages.WebDAV;
+using LicenseManager = Garsatra.Services.Managers.LicenseManager;
 
 namespace Garsatra.Infrastructure.Storages
 {

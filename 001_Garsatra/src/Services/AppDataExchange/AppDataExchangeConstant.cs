@@ -6,6 +6,7 @@ using Garsatra.Properties;
 using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Garsatra.API.File;
 using Garsatra.Views.UserControls;
+using Garsatra.UI.Controls;
 
 namespace Garsatra.Services.AppDataExchange
 {

@@ -20,7 +20,7 @@ namespace Garsatra.Services.Managers
         /// <summary>
         /// A null value is passed through unchanged to the provider.
         /// </summary>
-        public static void SetProgress(Guid key, double? value, string text = null)
+        public static void SetProgress(Guid key, double? value = null, string text = null)
         {
             CurrentProgressBar.SetProgress(key, value, text);
         }

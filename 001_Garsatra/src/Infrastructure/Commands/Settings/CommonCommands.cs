@@ -8,7 +8,7 @@ using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Infrastructure.Storages;
 using Garsatra.Properties;
 
-namespace Garsatra.Infrastructure.Commands.Settings
+namespace Garsatra.Infrastructure.Commands
 {
 	/// <summary>
 	/// Each command is created on first access and then reused by every binding.

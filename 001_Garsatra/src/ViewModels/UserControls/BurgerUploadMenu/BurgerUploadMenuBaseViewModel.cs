@@ -45,7 +45,7 @@ namespace Garsatra.ViewModels.UserControls.BurgerUploadMenu
 		/// </summary>
 		protected List<MenuItem> LoadServices()
 		{
-			return (Settings.Default.ServicesCollection ?? Enumerable.Empty<ServiceStorage>())
+			return (Properties.Settings.Default.ServicesCollection ?? Enumerable.Empty<ServiceStorage>())
 				.Where(service => !_excludedServices.Contains(service.Service) && !(LicenseManager.HideServices && service.IsRestricted))
 				.Select(service => service is GarsatraStorage
 					? new GarsatraItem(service, UploadToServiceCommand)

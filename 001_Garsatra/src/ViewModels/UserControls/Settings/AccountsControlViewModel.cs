@@ -13,6 +13,7 @@ using Garsatra.Services.Managers;
 using Garsatra.ViewModels.Base;
 
 using GarsatraSettings = Garsatra.Properties.Settings;
+using LicenseManager = Garsatra.Services.Managers.LicenseManager;
 
 namespace Garsatra.ViewModels.UserControls.Settings
 {

@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using Garsatra.Infrastructure.Commands.Base;
-using Garsatra.Infrastructure.Commands.Settings;
+using Garsatra.Infrastructure.Commands;
 using Garsatra.Infrastructure.Entities;
 using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Infrastructure.Storages;
