@@ -69,35 +69,6 @@ namespace Garsatra.Properties {
                 this["UserName"] = value;
             }
         }
-        
-        /// <summary>
-        /// Address of the Garsatra cloud API; GarsatraConstants.ApiDomain reads it.
-        /// </summary>
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("https://api.snapcloud.example")]
-        public string ApiDomain {
-            get {
-                return ((string)(this["ApiDomain"]));
-            }
-            set {
-                this["ApiDomain"] = value;
-            }
-        }
-        
-        /// <summary>
-        /// Address of the Garsatra cloud site (sign-in page, file links); GarsatraConstants.BaseDomain reads it.
-        /// </summary>
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("https://snapcloud.example")]
-        public string BaseDomain {
-            get {
-                return ((string)(this["BaseDomain"]));
-            }
-            set {
-                this["BaseDomain"] = value;
-            }
-        }
+
     }
 }

@@ -18,9 +18,9 @@ namespace Garsatra.Tests.Cloud
 {
 	/// <summary>
 	/// The Garsatra cloud code against its stand-in (stubs/GarsatraCloud) on loopback. One at a time:
-	/// the cloud's address and the token are process-wide settings.
+	/// the cloud's address (LaunchConfig) and the token are process-wide.
 	/// </summary>
-	[Collection("Garsatra cloud")]
+	[Collection(Managers.GarsatraApiCollection.Name)]
 	public class CloudTests : IDisposable
 	{
 		const string Mail = "ann@example.com";
@@ -31,8 +31,7 @@ namespace Garsatra.Tests.Cloud
 		public CloudTests()
 		{
 			_cloud.AddAccount(Mail, Password, "Ann");
-			Properties.Garsatra.Default.ApiDomain = _cloud.Address;
-			Properties.Garsatra.Default.BaseDomain = _cloud.Address;
+			Managers.ApiServer.PointLaunchConfigAt(_cloud.Address);
 		}
 
 		public void Dispose()

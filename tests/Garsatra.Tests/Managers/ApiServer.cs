@@ -44,7 +44,12 @@ namespace Garsatra.Tests.Managers
 			_listener.Prefixes.Add(address + "/");
 			_listener.Start();
 			Task.Run(Serve);
+			PointLaunchConfigAt(address);
+		}
 
+		/// <summary>Makes the address the program's API, site and data hub address.</summary>
+		internal static void PointLaunchConfigAt(string address)
+		{
 			var config = HostHelper.Host?.Services.GetService(typeof(LaunchConfig)) as LaunchConfig;
 			if (config == null)
 			{
@@ -52,6 +57,7 @@ namespace Garsatra.Tests.Managers
 				HostHelper.Host = new TestHost(config);
 			}
 			config.ApiDomain = address;
+			config.BaseDomain = address;
 			config.DataHubUrl = address + "/datahub";
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
@@ -19,10 +20,11 @@ namespace Garsatra.Infrastructure.Helpers
         public static Version GetLibraryVersion => AppAssembly.GetName().Version;
 
         /// <summary>
-        /// The informational version, or the assembly version when the attribute is absent.
+        /// The informational version (the file's product version), or the assembly version when it is absent. Read
+        /// from the file, since the assembly's attributes include WPF ones that load PresentationCore.
         /// </summary>
         public static string InformationalVersion =>
-            AppAssembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? GetLibraryVersion.ToString();
+            FileVersionInfo.GetVersionInfo(AppAssembly.Location).ProductVersion ?? GetLibraryVersion.ToString();
 
         /// <summary>
         /// The running executable, which is the one registered for autostart and URL schemes.
