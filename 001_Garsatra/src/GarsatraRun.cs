@@ -197,6 +197,7 @@ namespace Garsatra
 
 			AlertManager.InitTrialAlertsShowing();
 			NotificationManager.Init();
+			await Services.NotificationCenter.Init();
 			await LicenseManager.InitBackgroundCheckUserPlan();
 			await SgsManager.InitBackgroundCheckSgs();
 			await UpdaterService.InitBackgroundCheckUpdates();

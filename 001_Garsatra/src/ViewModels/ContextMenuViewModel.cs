@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Input;
 using Garsatra.Infrastructure.Commands.ContextMenu;
+using Garsatra.Infrastructure.Helpers;
 using Garsatra.Properties;
 using Garsatra.ViewModels.Base;
 
@@ -14,7 +15,13 @@ namespace Garsatra.ViewModels
 		public ContextMenuViewModel()
 		{
 			Settings.Default.LastUploadItemsCollection.CollectionChanged += (sender, e) => OnPropertyChanged(nameof(LastLink));
+			TriggersHelper.GarsatraStateChanged += (sender, e) => OnPropertyChanged(nameof(IsNeedToLogin));
 		}
+
+		/// <summary>
+		/// While the account state asks for a sign-in, the menu shows the login buttons above its items.
+		/// </summary>
+		public bool IsNeedToLogin => TriggersHelper.IsNeedToLogin;
 
 		/// <summary>
 		/// The link of the newest upload (the history keeps it first), or null while there is none.

@@ -28,6 +28,29 @@ namespace Garsatra.Infrastructure.Entities
 		public ModifierKeys Modifiers { get; set; }
 
 		/// <summary>
+		/// Gestures are equal when key and modifiers are: the hotkey control refuses a gesture another setting holds.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			return obj is HotKeyGesture other && other.Key == Key && other.Modifiers == Modifiers;
+		}
+
+		public override int GetHashCode()
+		{
+			return ((int)Key << 8) ^ (int)Modifiers;
+		}
+
+		public static bool operator ==(HotKeyGesture left, HotKeyGesture right)
+		{
+			return Equals(left, right);
+		}
+
+		public static bool operator !=(HotKeyGesture left, HotKeyGesture right)
+		{
+			return !Equals(left, right);
+		}
+
+		/// <summary>
 		/// The text shown to the user, e.g. "Ctrl+Shift+S"; just the key when there is no modifier.
 		/// </summary>
 		public override string ToString()

@@ -167,7 +167,7 @@ namespace Garsatra.Services.Storages.Box
                 var storageService = (BoxStorage) service;
                 if (storageService.Token == null)
                 {
-                    Process.Start($"https://account.box.com/api/oauth2/authorize?client_id={ClientId}&response_type=code");
+                    Process.Start(new ProcessStartInfo($"https://account.box.com/api/oauth2/authorize?client_id={ClientId}&response_type=code") { UseShellExecute = true });
                     using (var tokenSource = new CancellationTokenSource())
                     {
                         // After two minutes the token cancels, Task.Delay throws

@@ -126,9 +126,9 @@ namespace Garsatra.Services.Storages.DropBox
                 if (storage.Token == null)
                 {
                     _signIn = null;
-                    Process.Start("https://www.dropbox.com/oauth2/authorize"
+                    Process.Start(new ProcessStartInfo("https://www.dropbox.com/oauth2/authorize"
                         .SetQueryParams(new { client_id = ClientId, response_type = "code", token_access_type = "offline", redirect_uri = RedirectUri })
-                        .ToString());
+                        .ToString()) { UseShellExecute = true });
 
                     using (var tokenSource = new CancellationTokenSource(TimeSpan.FromMinutes(2)))
                     {

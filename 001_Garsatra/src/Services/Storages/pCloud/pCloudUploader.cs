@@ -145,12 +145,12 @@ namespace Garsatra.Services.Storages.pCloud
 
                 if (pCloudService.Token == null)
                 {
-                    Process.Start(
+                    Process.Start(new ProcessStartInfo(
                         $"https://my.pcloud.com/oauth2/authorize"
                         + $"?client_id={ClientId}"
                         + "&response_type=token"
                         + $"&redirect_uri={RedirectUri}"
-                    );
+                    ) { UseShellExecute = true });
 
                     using var tokenSource = new CancellationTokenSource();
                     // Bounds the wait: polling every 5 s gives at most about 24 checks before

@@ -267,6 +267,8 @@ namespace Garsatra.ViewModels.UserControls.Settings
                 {
                     if (!await GoogleCloudUploader.Instance.CheckConnection(googleCloud)) return;
 
+                    await GoogleCloudUploader.Instance.ListFoldersAndFill(service);
+
                     WindowsManager.ActivateSettingsWindow();
                 }
 
