@@ -1,5 +1,5 @@
 // Stand-in for the Garsatra cloud (the maker's server): the accounts it is given, sign-in with a password,
-// folders, multipart uploads joined into files, links that serve them and short links. Every account is on
+// folders, multipart uploads joined into files, links that serve them, short links and plan answers. Every account is on
 // the free, unpaid plan, which refuses paid features (creating folders); only SetPaid, called by a test,
 // changes that.
 using System;
@@ -200,6 +200,9 @@ namespace GarsatraCloud
 				return new { result = true, url = $"{Address}/s/{code}" };
 			}
 
+			if (path == "/sgs/report")
+				return new { result = 0 };
+
 			var account = Owner((string)values["access_token"]);
 			if (account == null)
 				return Error(401, "The access token is not valid");
@@ -209,6 +212,10 @@ namespace GarsatraCloud
 				case "/logout":
 					_tokens.Remove((string)values["access_token"]);
 					return new { result = true };
+				case "/user/plan":
+					return new { result = true, user = User(account), limits = Limits(account) };
+				case "/promo/apply":
+					return new { error = true, error_text = "Promo codes are not accepted here" };
 				case "/folder/list":
 					return new { result = true, folders = account.Folders.Select(FolderJson) };
 				case "/folder/create":
@@ -330,7 +337,25 @@ namespace GarsatraCloud
 			var packages = account.Paid
 				? new object[] { new { id = "pro", is_expired = false, expires = (int)DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds() } }
 				: new object[0];
-			return new { id = account.Id, name = account.Name, mail = account.Mail, role = "user", default_folder_id = account.Folders[0].Id, packages };
+			var features = account.Paid
+				? new[] { "s3", "s3_compatible", "do", "box", "dropbox", "ftp", "ftps", "sftp", "webdav", "google_drive", "google_cloud", "youtube", "onedrive", "pcloud" }
+					.Select(storage => new { id = "storage_" + storage, status = "active" }).ToArray()
+				: new object[0];
+			return new { id = account.Id, name = account.Name, mail = account.Mail, role = "user", default_folder_id = account.Folders[0].Id, packages, features };
+		}
+
+		/// <summary>
+		/// The free plan: limits in force and no paid feature; a paid account has every storage.
+		/// </summary>
+		object Limits(Account account)
+		{
+			var files = _files.Values.Where(f => f.Owner == account).ToList();
+			return new
+			{
+				enabled = !account.Paid, temporary_disabled = false, max_file_size = 25L << 20, max_storage_volume = 2L << 30,
+				storage_volume = files.Sum(f => (long)f.Data.Length), monthly_upload = 100, uploads_this_period = files.Count,
+				allowed_extensions = ""
+			};
 		}
 
 		static object FolderJson(Folder folder)
