@@ -6,12 +6,11 @@ namespace Garsatra.Commands
     using System.Windows;
     using System.Windows.Media.Imaging;
 
-    using Core.Common.Files;
-    using Core.Common.Managers;
-    using Core.Common.Properties;
-    using Core.Common.Screenshot;
-    using Core.Data.Commands;
-    using Core.Data.Logger;
+    using Garsatra.Infrastructure.Commands.Base;
+    using Garsatra.Infrastructure.Helpers;
+    using Garsatra.Properties;
+    using Garsatra.Services.Managers;
+    using Garsatra.Services.Managers.Logger;
 
     /// <summary>
     /// Writes the capture to a temp file when created, then drags that file out of the main window
@@ -21,15 +20,15 @@ namespace Garsatra.Commands
     {
         private readonly string _fname;
 
-        public DragMeCommand(BitmapSource picture, FileTitle theTitle)
+        public DragMeCommand(BitmapSource picture, string theTitle)
         {
             try
             {
-                var fileName = theTitle.Name.RemoveInvalidCharacters();
+                var fileName = NameFormatterHelper.CorrectInvalidCharactersAndLength(theTitle);
                 BitmapEncoder fileEncoder;
                 // Index 1 writes JPEG at the chosen quality; index 0 and any other value write
                 // PNG.
-                switch (Settings.Default.FileFormatIndex)
+                switch ((int)Settings.Default.FileFormatExtension)
                 {
                     case 0:
                         _fname = Path.Combine(ApplicationManager.GetTempFolder(), fileName + ".png");

@@ -1,4 +1,4 @@
-using Core.Data.Commands;
+using Garsatra.Infrastructure.Commands.Base;
 
 namespace Garsatra.Commands
 {

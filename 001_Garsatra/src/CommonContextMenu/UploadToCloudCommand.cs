@@ -1,4 +1,5 @@
 using System;
+using Garsatra.Infrastructure.Commands.ContextMenu;
 
 namespace Garsatra.CommonContextMenu
 {

@@ -1,4 +1,5 @@
 using System;
+using Garsatra.Infrastructure.Commands.ContextMenu;
 using System.Windows;
 
 namespace Garsatra.CommonContextMenu

@@ -1,5 +1,5 @@
-using Garsatra.Helpers;
-using Garsatra.Viewmodel.SystemTools;
+using Garsatra.Infrastructure.Helpers;
+using Garsatra.Services.Managers;
 
 namespace Garsatra.SystemTools {
   public class FacebookLoginURLScheme : URLschemeManager {
