@@ -40,7 +40,7 @@ namespace Garsatra.About
             // The version header takes its 16-point bold font from the paragraph. Each entry Run
             // sets 14-point normal text explicitly, so it does not inherit the header style.
             Paragraph p = new Paragraph(new Run("4.0.14")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 // A LineBreak goes before every entry, so each entry starts on its own line under
                 // the version number. With no break the first entry would sit on the header line.
@@ -57,7 +57,7 @@ namespace Garsatra.About
             // The paragraph variable is reused. The previous paragraph is already added to the
             // document, so assigning a new one does not affect it.
             p = new Paragraph(new Run("4.0.13")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Added notification for autosave options") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -74,7 +74,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.12")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -87,7 +87,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.11")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -100,7 +100,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.10")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 // Entries appear in the order they are added. The generic bug-fix line is kept
@@ -131,7 +131,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.9")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -148,7 +148,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.8")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -165,7 +165,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.7")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -178,7 +178,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.6")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -191,7 +191,7 @@ namespace Garsatra.About
             doc.Blocks.Add(p);
 
             p = new Paragraph(new Run("4.0.5")) { FontSize = 16.0, FontWeight = FontWeights.Bold };
-            if (Settings.Default.Language == TranslationManager.Language.English)
+            if (Settings.Default.Language == "en")
             {
                 p.Inlines.Add(new LineBreak());
                 p.Inlines.Add(new Run("- Added your email in garsatra account settings") { FontSize = 14, FontWeight = FontWeights.Normal });
@@ -214,7 +214,7 @@ namespace Garsatra.About
             // This entry tests the language against 0, while the others compare with
             // TranslationManager.Language.English. The two forms choose the same text only while
             // English has the underlying value 0.
-            p.Inlines.Add(Settings.Default.Language != 0 ? new Run("- Исправлены ошибки и улучшена производительность") { FontSize = 14, FontWeight = FontWeights.Normal } : new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
+            p.Inlines.Add(Settings.Default.Language != "en" ? new Run("- Исправлены ошибки и улучшена производительность") { FontSize = 14, FontWeight = FontWeights.Normal } : new Run("- Bug fixes and improvements") { FontSize = 14, FontWeight = FontWeights.Normal });
             doc.Blocks.Add(p);
 
             // The document is assigned only after it is fully built, so the view never shows a

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Garsatra.Helpers;
+using Garsatra.Infrastructure.Helpers;
 
 namespace Garsatra.Games {
   /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using Garsatra.Helpers;
-using Garsatra.Logger;
+using Garsatra.Infrastructure.Helpers;
+using Garsatra.Services.Managers.Logger;
 
 namespace Garsatra.Games {
   internal static class MFGHelper {

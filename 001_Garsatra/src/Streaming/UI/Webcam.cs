@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Core.Data.Logger;
+using Garsatra.Services.Managers.Logger;
 using Garsatra.Native;
 
 namespace Garsatra.Streaming.UI

@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Drawing;
 using System.Reflection;
 using System.Windows;
-using Garsatra.Helpers;
+using Garsatra.Infrastructure.Helpers;
 using NativeHelpers;
 
 namespace Garsatra.UI.Controls {
