@@ -54,8 +54,8 @@ public class FilesDroppedCommand : MainCommand
 	}
 
 	/// <summary>
-	/// Only outputs built from a folder are zip files made here; plain files map to themselves in
-	/// OutputFilePaths and must not be deleted.
+	/// Only zips made here differ from their dropped path (a folder's zip, or the one zip of several
+	/// files at index 0); plain files map to themselves in OutputFilePaths and must not be deleted.
 	/// </summary>
 	private static void DeleteTemporaryFiles(UploadTask uploadTask)
 	{
@@ -63,7 +63,7 @@ public class FilesDroppedCommand : MainCommand
 		{
 			for (int i = 0; i < uploadTask.Paths.Count; i++)
 			{
-				if (File.GetAttributes(uploadTask.Paths[i]).HasFlag(FileAttributes.Directory))
+				if (uploadTask.OutputFilePaths[i] != null && uploadTask.OutputFilePaths[i] != uploadTask.Paths[i])
 				{
 					File.Delete(uploadTask.OutputFilePaths[i]);
 				}
@@ -191,16 +191,23 @@ public class FilesDroppedCommand : MainCommand
 	}
 
 	/// <summary>
-	/// Blocks a pool thread until the file is ready, for at most 60 seconds; on timeout nothing is
-	/// uploaded and no temporary file is removed.
+	/// Blocks a pool thread until the file is ready, for at most 60 seconds; on timeout or cancel
+	/// nothing is uploaded and no temporary file is removed. The upload itself runs on the main
+	/// thread, where the clipboard and the windows it touches live.
 	/// </summary>
 	private static void ProcessFileReady(UploadTask task, MainCommand command)
 	{
 		ThreadPool.QueueUserWorkItem(delegate
 		{
-			if (task.FileReadySignal.Wait(TimeSpan.FromSeconds(60.0), task.Token))
+			try
 			{
-				AsyncUpload(task, command);
+				if (task.FileReadySignal.Wait(TimeSpan.FromSeconds(60.0), task.Token))
+				{
+					MainCommand.ExecuteInMainThread(() => AsyncUpload(task, command));
+				}
+			}
+			catch (OperationCanceledException)
+			{
 			}
 		});
 	}

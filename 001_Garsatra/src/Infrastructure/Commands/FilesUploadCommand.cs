@@ -18,7 +18,7 @@ namespace Garsatra.Infrastructure.Commands;
 
     public FilesUploadCommand(List<string> filePaths, Uploader uploader)
     {
-      this._paths = filePaths;
+      this._paths = filePaths.FindAll(path => path != null);
       this._uploader = uploader;
     }
 
@@ -65,5 +65,6 @@ namespace Garsatra.Infrastructure.Commands;
         foreach (string path in this._paths)
           await UploadManager.Upload(path);
       }
+      this.RaiseCommandFinished();
     }
   }

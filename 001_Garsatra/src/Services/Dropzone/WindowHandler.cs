@@ -51,7 +51,8 @@ namespace Garsatra.Services.Dropzone
         }
         public void CreateInstance()
         {
-            MainCommand.ExecuteInMainThread(() =>
+            // Synchronous, unlike ExecuteInMainThread: Window hands the instance back right after.
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 // Guards against making a second window if CreateInstance runs more than once.
                 if (_instance != null)

@@ -111,7 +111,7 @@ namespace Garsatra.Services.Storages.AmazonS3
 
         static void UploadRequest_UploadPartProgressEvent(object sender, UploadProgressArgs e)
         {
-            ProgressBarManager.SetProgress(_key, e.PercentDone);
+            ProgressBarManager.SetProgress(_key, e.PercentDone / 100.0);
         }
 
         public override void CancelUploadFile(UploadParameters parameters)

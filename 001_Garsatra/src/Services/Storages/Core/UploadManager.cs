@@ -273,9 +273,8 @@ namespace Garsatra.Services.Storages.Core
 
 		public static void CancelUpload()
 		{
-			// Throws NullReferenceException if no upload has started, since _currentUploader is
-			// set only inside Upload.
-			_currentUploader.CancelUploadFile(_uploadArgs);
+			// Does nothing if no upload has started, since _currentUploader is set only inside Upload.
+			_currentUploader?.CancelUploadFile(_uploadArgs);
 		}
 
 		/// <summary>

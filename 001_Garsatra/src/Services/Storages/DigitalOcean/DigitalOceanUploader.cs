@@ -52,7 +52,7 @@ namespace Garsatra.Services.Storages.DigitalOcean
                     };
                     if (service.IsMakeFilePublic)
                         request.CannedACL = S3CannedACL.PublicRead;
-                    request.UploadProgressEvent += (sender, e) => ProgressBarManager.SetProgress(parameters.UploadProgressKey, e.PercentDone);
+                    request.UploadProgressEvent += (sender, e) => ProgressBarManager.SetProgress(parameters.UploadProgressKey, e.PercentDone / 100.0);
 
                     await new TransferUtility(client).UploadAsync(request, parameters.CToken);
 
