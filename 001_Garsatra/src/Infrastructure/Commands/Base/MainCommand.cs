@@ -69,7 +69,7 @@ namespace Garsatra.Infrastructure.Commands.Base
 		}
 
 		/// <summary>
-		/// Queues the action on the UI thread; without a running application it runs at once.
+		/// Runs the action on the UI thread and returns once it has run; without a running application it runs at once.
 		/// </summary>
 		public static void ExecuteInMainThread(Action action)
 		{
@@ -77,7 +77,7 @@ namespace Garsatra.Infrastructure.Commands.Base
 			if (dispatcher == null)
 				action();
 			else
-				dispatcher.BeginInvoke(action);
+				dispatcher.Invoke(action);
 		}
 	}
 }
