@@ -33,6 +33,7 @@ namespace Garsatra.Tests.Capture
 			var other = RunInExternalEditorCommand.GetStartInfo("{0}", @"C:\Temp\shot.png");
 			Assert.Equal(@"C:\Temp\shot.png", other.FileName);
 			Assert.Equal(string.Empty, other.Arguments);
+			Assert.True(other.UseShellExecute);
 		}
 	}
 }

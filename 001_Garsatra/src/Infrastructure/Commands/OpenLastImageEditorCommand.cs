@@ -43,7 +43,7 @@ public class OpenLastImageEditorCommand : MainCommand
 
             using (var fsteram = new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                var bitmap = (PngBitmapDecoder)BitmapDecoder.Create(fsteram, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+                var bitmap = (PngBitmapDecoder)BitmapDecoder.Create(fsteram, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                 new EditorOpenCommand(bitmap.Frames[0], titleData).Execute();
             }
         }

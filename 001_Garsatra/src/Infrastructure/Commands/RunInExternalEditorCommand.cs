@@ -68,6 +68,6 @@ public class RunInExternalEditorCommand : MainCommand
 			return new System.Diagnostics.ProcessStartInfo(text, arguments);
 		}
 		// Anything else is passed to Process.Start as written.
-		return new System.Diagnostics.ProcessStartInfo(input);
+		return new System.Diagnostics.ProcessStartInfo(input) { UseShellExecute = true };
 	}
 }

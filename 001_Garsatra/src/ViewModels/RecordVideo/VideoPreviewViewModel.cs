@@ -129,7 +129,7 @@ namespace Garsatra.ViewModels.RecordVideo
         {
             RecordCommand = new DelegateCommand
             {
-                CommandActionWithParameter = parameter =>
+                CommandActionWithParameter = async parameter =>
                 {
                     if (!(parameter is string path)) return;
 
@@ -141,7 +141,7 @@ namespace Garsatra.ViewModels.RecordVideo
                         && AlertManager.CreateAlert(Strings.RecordVideoPreview_AlertTitle, Strings.RecordVideoPreview_AlertText, Strings.RecordVideoPreview_AlertText1)
                             .WithCheckbox(Settings.Default, nameof(Settings.Default.VideoPreview_DontShowRerecordAlert)).WithAcceptButton(Strings.Button_Save).ShowDialog()
                             .ClickedButton == 0)
-                        SaveVideoCommand.ExecuteAsync(wnd);
+                        await SaveVideoCommand.ExecuteAsync(wnd);
 
                     // The old recording is removed before recording again. Errors are ignored so
                     // that the recorder still opens.
@@ -349,7 +349,7 @@ namespace Garsatra.ViewModels.RecordVideo
             try
             {
                 var fileInfo = new FileInfo(VideoPath);
-                var isInvalidPath = fileInfo.Directory?.FullName != null;
+                var isInvalidPath = fileInfo.Directory?.FullName == null;
                 string newPath;
                 if (!isInvalidPath)
                     newPath = Path.Combine(fileInfo.Directory?.FullName, FileName + FileExtension);

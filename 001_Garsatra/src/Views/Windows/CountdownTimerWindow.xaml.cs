@@ -134,7 +134,7 @@ namespace Garsatra.Views.Windows
 		public void Start()
 		{
 			Show();
-			(Root.FindResource("Animation") as Storyboard)?.Begin();
+			(Root.FindResource("Animation") as Storyboard)?.Begin(this, true);
 		}
 
 		public event EventHandler Abort;
@@ -143,7 +143,7 @@ namespace Garsatra.Views.Windows
 		#region Handlers
 		private void OnAbort()
 		{
-			(Root.FindResource("Animation") as Storyboard)?.Stop();
+			(Root.FindResource("Animation") as Storyboard)?.Stop(this);
 			// Closing comes before raising Abort, so handlers run after the hotkey has been
 			// unregistered and the overlay is gone.
 			Close();

@@ -349,6 +349,7 @@ namespace Garsatra.Views.Windows
             {
                 AccountControlStore.SelectedService = service;
                 NotificationManager.ShowSimpleText(Strings.Notify_YouHaveToLogIn);
+                return;
             }
 
             // The title is corrected before it is used as a file name.

@@ -13,14 +13,14 @@ public partial class VideoOverlayWindow
     public VideoOverlayWindow()
     {
         InitializeComponent();
+        // The flag follows every show and hide, the first one included.
+        IsVisibleChanged += (_, _) => TriggersHelper.IsVideoRecordActive = IsVisible;
     }
 
     private void VideoOverlayWindow_OnLoaded(object sender, RoutedEventArgs e)
     {
         NativeHelper.RemoveWindowFromTaskSwitcher(this);
         SetPosition();
-        // The flag follows every later show and hide. It is not set from the state at load time.
-        IsVisibleChanged += (_, _) => TriggersHelper.IsVideoRecordActive = IsVisible;
         // The window is maximized again on the newly chosen monitor whenever that setting changes.
         Properties.Settings.Default.PropertyChanged += DefaultOnPropertyChanged;
     }
