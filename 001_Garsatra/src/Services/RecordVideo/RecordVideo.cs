@@ -235,7 +235,7 @@ namespace Garsatra.Services.RecordVideo
             CommandAction = () =>
             {
                 StartRecording();
-                _dataContext.IsRecording = true;
+                _dataContext.IsRecording = IsRecording;
                 _dataContext.IsRecordingWindow = _isRecordingWindow;
             }
         };
