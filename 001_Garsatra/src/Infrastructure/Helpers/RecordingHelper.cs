@@ -19,7 +19,7 @@ namespace Garsatra.Infrastructure.Helpers
 		}
 
 		/// <summary>
-		/// Deletes the recordings earlier sessions left behind; a file still in use is kept.
+		/// Deletes the recordings earlier sessions left behind; a file still in use or read-only is kept.
 		/// </summary>
 		public static void CleanRecordFolder()
 		{
@@ -29,7 +29,7 @@ namespace Garsatra.Infrastructure.Helpers
 				{
 					File.Delete(file);
 				}
-				catch (IOException)
+				catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
 				{
 				}
 			}
