@@ -51,12 +51,11 @@ namespace Garsatra.Infrastructure.Entities
 		}
 
 		/// <summary>
-		/// The text shown to the user, e.g. "Ctrl+Shift+S"; just the key when there is no modifier.
+		/// The text shown to the user (the hotkey box, the start hint), e.g. "Ctrl + Shift + S".
 		/// </summary>
 		public override string ToString()
 		{
-			string key = new KeyConverter().ConvertToString(Key);
-			return Modifiers == ModifierKeys.None ? key : new ModifierKeysConverter().ConvertToString(Modifiers) + "+" + key;
+			return this.GetDisplayName();
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Input;
 using Garsatra.Infrastructure.Commands;
@@ -35,6 +36,18 @@ namespace Garsatra.Services.Managers
 			{ HotKey.KeyOpenFromClipboard, (nameof(Settings.Hotkey_OpenFromClipboard), () => new ShowEditorFromClipboardCommand().Execute()) },
 			{ HotKey.KeyShowHideDropZone, (nameof(Settings.Hotkey_ShowHideDropZone), () => ApplicationManager.Instance.ActionShowHideDropZone()) }
 		};
+
+		/// <summary>
+		/// A hotkey changed in the settings window is registered at once.
+		/// </summary>
+		static KeyManager()
+		{
+			Settings.Default.PropertyChanged += (sender, e) =>
+			{
+				foreach (var key in Keys.Where(pair => pair.Value.Setting == e.PropertyName))
+					RegisterKey(key.Key, (HotKeyGesture)Settings.Default[key.Value.Setting], key.Value.Command);
+			};
+		}
 
 		[DllImport("user32.dll")]
 		private static extern bool RegisterHotKey(IntPtr hWnd, int id, uint fsModifiers, uint vk);

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
+using Garsatra.Infrastructure.Helpers;
 using Garsatra.ViewModels;
 using WpfScreenHelper;
 
@@ -28,6 +29,8 @@ namespace Garsatra.Views.Windows
         {
             InitializeComponent();
             DataContext = new ContextMenuViewModel();
+            // While the menu is open the program is not idle: commands put off by CheckDelayedImplementation wait for it.
+            IsVisibleChanged += (sender, e) => TriggersHelper.IsContextMenuActive = IsVisible;
         }
 
         /// <summary>
