@@ -25,10 +25,11 @@ namespace Garsatra.UI.Controls
                     return;
                 }
 
-                // Adds this control to the static stop event only once the window has rendered.
+                // Adds this control to the static stop event at once: a settings page is built
+                // only when shown, after the window's ContentRendered has already been raised.
                 // The handler is removed again on Unloaded, so a closed window's controls stop
                 // receiving it.
-                window.ContentRendered += (o, ea) => { StopAssignAction += StopAssign; };
+                StopAssignAction += StopAssign;
                 window.Unloaded += (o, ea) => { StopAssignAction -= StopAssign; };
             }
 

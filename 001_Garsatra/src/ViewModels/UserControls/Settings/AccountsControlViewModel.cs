@@ -25,6 +25,8 @@ namespace Garsatra.ViewModels.UserControls.Settings
     {
         public AccountsControlViewModel()
         {
+            // On a first run there is no collection yet, and so no view to filter; this creates it.
+            ServiceStorageHelper.GetGarsatraService();
             // The Garsatra service is filtered out of the list because it is exposed separately
             // through GarsatraStorage.
             ItemsView.Filter = o => Filter(o as ServiceStorage);
@@ -114,8 +116,12 @@ namespace Garsatra.ViewModels.UserControls.Settings
             // re-reads GarsatraStorage and re-applies the filter.
             if (e.PropertyName == nameof(GarsatraSettings.Default.ServicesCollection))
             {
+                // A new collection (resetting all settings leaves none) has a view of its own,
+                // which gets the Garsatra entry and the filter again.
+                ServiceStorageHelper.GetGarsatraService();
+                ItemsView.Filter = o => Filter(o as ServiceStorage);
+                OnPropertyChanged(nameof(ItemsView));
                 OnPropertyChanged(nameof(GarsatraStorage));
-                ItemsView.Refresh();
             }
 
             if (e.PropertyName == nameof(GarsatraSettings.Default.DefaultService))

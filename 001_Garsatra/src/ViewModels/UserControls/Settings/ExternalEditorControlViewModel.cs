@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using Garsatra.Infrastructure.Commands.Base;
 using Garsatra.Infrastructure.Entities;
+using Garsatra.Infrastructure.Helpers;
 using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Services.Managers.Logger;
 using Garsatra.ViewModels.Base;
@@ -40,7 +41,11 @@ namespace Garsatra.ViewModels.UserControls.Settings
             }
         }
 
-        public ICollectionView ItemsView => CollectionViewSource.GetDefaultView(GarsatraSettings.Default.ExternalEditorCollection);
+        /// <summary>
+        /// Through the helper, so the filter is set on the collection the list shows: the helper
+        /// replaces an empty collection with one holding Paint.
+        /// </summary>
+        public ICollectionView ItemsView => CollectionViewSource.GetDefaultView(ApplicationInfoHelper.GetExternalEditorCollection());
 
         private ICommand _addApplicationCommand;
         private ICommand _selectClickCommand;
@@ -63,7 +68,8 @@ namespace Garsatra.ViewModels.UserControls.Settings
                     {
                         return;
                     }
-                    var application = new ApplicationInfo(ofd.FileName);
+                    // The command line runs the file with the image path, as Paint's does.
+                    var application = new ApplicationInfo(ofd.FileName) { PathToExecute = $"\"{ofd.FileName}\" \"{{0}}\"" };
                     // An entry with the same name and path is not added twice.
                     if (GarsatraSettings.Default.ExternalEditorCollection.Any(e => e.FriendlyName == application.FriendlyName && e.ComponentPath == application.ComponentPath))
                     {

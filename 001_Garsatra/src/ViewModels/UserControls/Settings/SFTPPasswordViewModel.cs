@@ -65,6 +65,8 @@ namespace Garsatra.ViewModels.UserControls.Settings
                                    {
                                        // A missing password and a wrong one get the same message,
                                        // and the pop-up stays open so the user can retry.
+                                       // CheckKeyFile reports a missing one as NeedPassword.
+                                       case SFTPKeyResponses.NeedPassword:
                                        case SFTPKeyResponses.PasswordRequired:
                                        case SFTPKeyResponses.WrongPassword:
                                            NotificationManager.ShowSimpleText(Strings.Settings_WrongRSAKeyPassword);

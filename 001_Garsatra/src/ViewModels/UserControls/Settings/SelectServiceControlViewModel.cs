@@ -45,8 +45,10 @@ namespace Garsatra.ViewModels.UserControls.Settings
         public SelectServiceControlViewModel()
         {
             // The collection has to exist before ItemsView is read, because ItemsView wraps the
-            // default view of Services and a null source has no view to filter.
-            UpdateServiceCollection();
+            // default view of Services and a null source has no view to filter. It is filled when
+            // the pop-up is chosen: this view model is built with the window, and filling it here
+            // would pick a single licensed service each time the window opens.
+            Services = new ObservableCollection<ServiceStorage>();
             ItemsView.Filter = o => Filter(o as ServiceStorage);
             // The subscription is never removed, so this instance stays alive as long as the
             // store's static event does.
