@@ -236,10 +236,9 @@ namespace Garsatra.Infrastructure.Extensions
                             instanceDictionary.Add(property.Name, value.ToString());
                         } else {
                             if (property.Name == "ServicesCollection") {
-                                // Private data is cleared on each element of a new list, which
-                                // holds the same ServiceStorage objects that the live collection
-                                // holds.
-                                var summaryValue = ((ObservableCollection<Infrastructure.Storages.ServiceStorage>) value).ToList();
+                                // Private data is cleared on copies of the accounts, so the live
+                                // collection keeps its logins and passwords.
+                                var summaryValue = ((ObservableCollection<Infrastructure.Storages.ServiceStorage>) value).Select(service => (Infrastructure.Storages.ServiceStorage) service.Clone()).ToList();
                                 foreach (var item in summaryValue) {
                                     item.ClearPrivateData();
                                 }
