@@ -1,7 +1,5 @@
-using System.ComponentModel;
 using System.Windows.Input;
 using Garsatra.Infrastructure.Commands.Base;
-using Garsatra.Infrastructure.Entities;
 using Garsatra.Services.Managers;
 using Garsatra.ViewModels.Base;
 
@@ -10,16 +8,10 @@ using GarsatraSettings = Garsatra.Properties.Settings;
 namespace Garsatra.ViewModels.UserControls.Settings
 {
     /// <summary>
-    /// View model for the hotkey panel: resets all hotkeys to defaults, and registers the keys
-    /// again whenever a hotkey setting changes.
+    /// View model for the hotkey panel; only resets all hotkeys to defaults.
     /// </summary>
     public class HotkeysControlViewModel
     {
-        public HotkeysControlViewModel()
-        {
-            GarsatraSettings.Default.PropertyChanged += UpdateSettings;
-        }
-
         #region Commands
 
         private ICommand _resetHotkeysCommand;
@@ -28,22 +20,6 @@ namespace Garsatra.ViewModels.UserControls.Settings
         {
             CommandAction = KeyManager.ResetHotkeysToDefault
         });
-
-        #endregion
-
-        #region Private
-
-        /// <summary>
-        /// Only settings of type HotKeyGesture re-register the keys, so a gesture set on this page
-        /// works at once.
-        /// </summary>
-        private void UpdateSettings(object sender, PropertyChangedEventArgs e)
-        {
-            if (sender.GetType().GetProperty(e.PropertyName)?.PropertyType == typeof(HotKeyGesture))
-            {
-                KeyManager.ReRegisterKeys();
-            }
-        }
 
         #endregion
     }
