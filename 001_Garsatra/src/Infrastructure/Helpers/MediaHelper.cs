@@ -104,6 +104,19 @@ namespace Garsatra.Infrastructure.Helpers
         }
 
         /// <summary>
+        /// The bitmap as a WPF image, read through PNG.
+        /// </summary>
+        public static BitmapSource ToImageSource(Bitmap bitmap)
+        {
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                stream.Position = 0;
+                return BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+            }
+        }
+
+        /// <summary>
         /// "#RRGGBB", for example "#1A2B3C".
         /// </summary>
         public static string ToHexString(this System.Drawing.Color color)

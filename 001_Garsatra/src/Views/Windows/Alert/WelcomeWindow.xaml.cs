@@ -20,6 +20,14 @@ namespace Garsatra.Views.Windows.Alert
         public WelcomeWindow()
         {
             InitializeComponent();
+
+            // The six slides of the interface language: the Russian ones when it is Russian,
+            // otherwise the English ones.
+            var slides = Strings.Culture?.TwoLetterISOLanguageName == "ru"
+                ? new[] { Properties.Resources.welcome_ru_1, Properties.Resources.welcome_ru_2, Properties.Resources.welcome_ru_3, Properties.Resources.welcome_ru_4, Properties.Resources.welcome_ru_5, Properties.Resources.welcome_ru_6 }
+                : new[] { Properties.Resources.welcome_eng_1, Properties.Resources.welcome_eng_2, Properties.Resources.welcome_eng_3, Properties.Resources.welcome_eng_4, Properties.Resources.welcome_eng_5, Properties.Resources.welcome_eng_6 };
+            foreach (var slide in slides)
+                SlidesList.Items.Add(new Image { Source = MediaHelper.ToImageSource(slide) });
         }
 
         private void PerMonitorDPIWindow_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
