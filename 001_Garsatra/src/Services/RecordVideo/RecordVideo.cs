@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System.Windows.Data;
 using System.Windows.Input;
 using AsyncAwaitBestPractices;
 using Garsatra.Infrastructure;
@@ -33,6 +34,7 @@ namespace Garsatra.Services.RecordVideo
         private RecordFrameWindow _frame;
         private WebcamWindow _webcam;
         private VideoOverlayWindow _overlay;
+        private RecordDrawingArea _drawing;
         private VideoOverlayViewModel _dataContext;
 
         public bool Opened { get; private set; }
@@ -117,6 +119,11 @@ namespace Garsatra.Services.RecordVideo
             };
 
             _frame.Show();
+
+            // The drawing surface takes the chosen tool and hands back -1 once a shape is drawn.
+            _drawing = new RecordDrawingArea();
+            _drawing.SetBinding(RecordDrawingArea.PrimitiveIndexProperty,
+                new Binding(nameof(VideoOverlayViewModel.DrawingToolIndex)) { Source = _dataContext, Mode = BindingMode.TwoWay });
 
             _frame.MouseLeftButtonUp += (sender, args) =>
                 _overlay.Activate();
@@ -265,9 +272,23 @@ namespace Garsatra.Services.RecordVideo
             }
         };
 
+        /// <summary>
+        /// The drawing surface covers the recorded monitor while a tool is chosen. A drawn shape puts
+        /// the tool down but leaves the surface up, letting the mouse through, so the shape stays in
+        /// sight until its remover takes it away.
+        /// </summary>
         private void SetDrawingToolIndex(short index)
         {
             _dataContext.SetDrawingToolIndex(index);
+
+            if (_dataContext.DrawingToolIndex == -1)
+            {
+                _drawing.Hide();
+            }
+            else
+            {
+                _drawing.Show();
+            }
         }
 
         private void OpenWebcamWindow()
@@ -383,10 +404,12 @@ namespace Garsatra.Services.RecordVideo
             _webcam?.WebcamCaptureElement.Stop();
             _webcam?.Close();
             _overlay?.Close();
+            _drawing?.Close();
 
             _frame = null;
             _webcam = null;
             _overlay = null;
+            _drawing = null;
             _videoPath = string.Empty;
             _windowHandle = IntPtr.Zero;
             _isRecordingWindow = false;

@@ -76,7 +76,7 @@ namespace Garsatra.ViewModels.RecordVideo
 		public short DrawingToolIndex
 		{
 			get => _drawingToolIndex;
-			private set
+			set
 			{
 				_drawingToolIndex = value;
 				OnPropertyChanged(nameof(DrawingToolIndex));

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Garsatra.Infrastructure.Extensions.Shapes {
@@ -32,6 +33,22 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
         /// </summary>
         protected Line(ShapeParameters pars, double realWidth, uint shapeid, bool useRealWidth)
             : base(pars, useRealWidth ? realWidth : pars.Width, shapeid) {
+        }
+
+        /// <summary>
+        /// The line starts where the mouse went down.
+        /// </summary>
+        public override void CreateShape(Point point, ModifierKeys modifiers, double scale) {
+            realStart = point;
+            DragMove(point, modifiers);
+        }
+
+        /// <summary>
+        /// The end follows the mouse.
+        /// </summary>
+        public override void DragMove(Point point, ModifierKeys modifiers) {
+            realEnd = point;
+            Draw();
         }
     }
 }

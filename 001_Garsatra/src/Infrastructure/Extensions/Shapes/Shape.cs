@@ -1,3 +1,5 @@
+using System.Windows;
+using System.Windows.Input;
 using System.Windows.Media;
 using Garsatra.Services.Files;
 
@@ -28,10 +30,40 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
 
         protected abstract void DrawMainOnContext(DrawingContext dc);
 
-        protected abstract void DrawGlowedOnContext(DrawingContext dc);
+        /// <summary>
+        /// Shapes drawn over the screen are never selected or saved, so these do nothing unless a
+        /// shape overrides them.
+        /// </summary>
+        protected virtual void DrawGlowedOnContext(DrawingContext dc) { }
 
-        protected abstract bool StartWriteSelfToXML(SnackWriter writer, ulong zorder, ulong? siblingZorder);
+        protected virtual bool StartWriteSelfToXML(SnackWriter writer, ulong zorder, ulong? siblingZorder) => false;
 
-        public abstract void ReadStateFromXML(ShapeHolder holder);
+        public virtual void ReadStateFromXML(ShapeHolder holder) { }
+
+        /// <summary>
+        /// The mouse went down at point; scale is the zoom of the view it is drawn in, 1 over the screen.
+        /// </summary>
+        public abstract void CreateShape(Point point, ModifierKeys modifiers, double scale);
+
+        /// <summary>
+        /// The mouse moved to point with the button held.
+        /// </summary>
+        public abstract void DragMove(Point point, ModifierKeys modifiers);
+
+        /// <summary>
+        /// The mouse went up at point: the last move.
+        /// </summary>
+        public void DragEnd(Point point, ModifierKeys modifiers) {
+            DragMove(point, modifiers);
+        }
+
+        /// <summary>
+        /// Draws the shape anew on its own visual, which the canvas shows.
+        /// </summary>
+        protected void Draw() {
+            using (DrawingContext dc = RenderOpen()) {
+                DrawMainOnContext(dc);
+            }
+        }
     }
 }

@@ -2,13 +2,14 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using NativeHelpers;
-using Garsatra.Editor;
-using Garsatra.Entities.Settings;
-using Garsatra.Editor.Shapes;
-using Garsatra.Logger;
-using Garsatra.Helpers;
+using Garsatra.Infrastructure.Extensions.Canvas;
+using Garsatra.Infrastructure.Entities;
+using Garsatra.Infrastructure.Extensions.Shapes;
+using Garsatra.Services.Managers.Logger;
+using Garsatra.Infrastructure.Helpers;
+using Garsatra.Services.RecordVideo;
 
-namespace Garsatra.RecordVideo
+namespace Garsatra.Views.Windows.RecordVideo
 {
     public partial class RecordDrawingArea : PerMonitorDPIWindow
     {
@@ -58,7 +59,7 @@ namespace Garsatra.RecordVideo
         #region Private Methods
         private void SetupPosition()
         {
-            var screenWorkingArea = ScreenHelper.GetTrueResolution();
+            var screenWorkingArea = ScreenHelper.ScreenFromName(Properties.Settings.Default.Record_SelectedMonitor).WpfBounds;
             NativeHelper.MoveWindow(this, screenWorkingArea.Left, screenWorkingArea.Top, screenWorkingArea.Width, screenWorkingArea.Height);
         }
         private void SetupDrawing()
@@ -111,18 +112,8 @@ namespace Garsatra.RecordVideo
                     _currentShape = new FreePen(shapeParameters, 6, _index++, true);
                 }
 
-                var trueResolution = ScreenHelper.GetTrueResolution();
-
-                var isDpiScaled = ScreenHelper.GetTrueResolution(System.Windows.Forms.Screen.PrimaryScreen.Bounds).Contains(trueResolution);
-
+                // The canvas fills the window, so the window's own units are the canvas's.
                 var currentPoint = e.GetPosition(this);
-                // Outside the primary-screen case, positions are scaled into device pixels, e.g.
-                // 100 at scale 1.25 becomes 125; the same conversion is repeated in move and up.
-                if (!isDpiScaled)
-                {
-                    currentPoint.X = currentPoint.X * DpiHelper.CurrentScale.Width;
-                    currentPoint.Y = currentPoint.Y * DpiHelper.CurrentScale.Height;
-                }
 
                 _currentShape.CreateShape(currentPoint, ModifierKeys.None, 1);
 
@@ -155,16 +146,7 @@ namespace Garsatra.RecordVideo
             {
                 try
                 {
-                    var trueResolution = ScreenHelper.GetTrueResolution();
-
-                    var isDpiScaled = ScreenHelper.GetTrueResolution(System.Windows.Forms.Screen.PrimaryScreen.Bounds).Contains(trueResolution);
-
                     var currentPoint = e.GetPosition(this);
-                    if (!isDpiScaled)
-                    {
-                        currentPoint.X = currentPoint.X * DpiHelper.CurrentScale.Width;
-                        currentPoint.Y = currentPoint.Y * DpiHelper.CurrentScale.Height;
-                    }
 
                     // A failed final drag is ignored so the shape is still handed to the remover
                     // and the tool is reset.
@@ -200,16 +182,7 @@ namespace Garsatra.RecordVideo
             {
                 return;
             }
-            var trueResolution = ScreenHelper.GetTrueResolution();
-
-            var isDpiScaled = ScreenHelper.GetTrueResolution(System.Windows.Forms.Screen.PrimaryScreen.Bounds).Contains(trueResolution);
-
             var currentPoint = e.GetPosition(this);
-            if (!isDpiScaled)
-            {
-                currentPoint.X = currentPoint.X * DpiHelper.CurrentScale.Width;
-                currentPoint.Y = currentPoint.Y * DpiHelper.CurrentScale.Height;
-            }
 
             try
             {
