@@ -1,7 +1,7 @@
 // Stand-in for the Garsatra cloud (the maker's server): the accounts it is given, sign-in with a password,
 // folders, multipart uploads joined into files, links that serve them, short links and plan answers. Every account is on
-// the free, unpaid plan, which refuses paid features (creating folders); only SetPaid, called by a test,
-// changes that.
+// the free, unpaid plan, which refuses paid features (creating folders) and names none (storages, short links) in its
+// plan answer; only SetPaid, called by a test, changes that.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -339,13 +339,13 @@ namespace GarsatraCloud
 				: new object[0];
 			var features = account.Paid
 				? new[] { "s3", "s3_compatible", "do", "box", "dropbox", "ftp", "ftps", "sftp", "webdav", "google_drive", "google_cloud", "youtube", "onedrive", "pcloud" }
-					.Select(storage => new { id = "storage_" + storage, status = "active" }).ToArray()
+					.Select(storage => "storage_" + storage).Append("short_link").Select(id => new { id, status = "active" }).ToArray()
 				: new object[0];
 			return new { id = account.Id, name = account.Name, mail = account.Mail, role = "user", default_folder_id = account.Folders[0].Id, packages, features };
 		}
 
 		/// <summary>
-		/// The free plan: limits in force and no paid feature; a paid account has every storage.
+		/// The free plan: limits in force and no paid feature; a paid account has every storage and short links.
 		/// </summary>
 		object Limits(Account account)
 		{

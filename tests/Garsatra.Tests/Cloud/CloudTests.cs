@@ -8,6 +8,7 @@ using System.Web;
 using GarsatraCloud;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Infrastructure.Storages;
+using Garsatra.Services.Managers;
 using Garsatra.Services.Storages.Core;
 using Garsatra.Services.Storages.Garsatra;
 using Garsatra.Services.Storages.Garsatra.API.Folder;
@@ -96,6 +97,29 @@ namespace Garsatra.Tests.Cloud
 			Assert.Null(response.Token);
 			Assert.False(new GarsatraStorage().IsAbleToUpload);
 			Assert.IsType<UploadFailResult>(await GarsatraUploader.Instance.UploadFile(new GarsatraUploadParameters(Path.Combine(Path.GetTempPath(), "shot.png"))));
+		}
+
+		[Fact]
+		public async Task ThePlanCheckAfterASignInStoresTheUsersNameAndEmail()
+		{
+			await LogIn(Password);
+
+			await LicenseManager.StartCheck(true);
+
+			Assert.Equal("Ann", Properties.Garsatra.Default.UserName);
+			Assert.Equal(Mail, Properties.Garsatra.Default.Email);
+		}
+
+		[Fact]
+		public async Task ARefusedCodeLeavesTheProgramSignedOut()
+		{
+			await LogIn(Password);
+			var state = (await GenerateStateRequest.Send()).State;
+
+			Assert.False(await LoginManager.TryAuthorizeService($"?code=not-a-code&state={state}"));
+			// The refusal's body carries no token, and none, not even an empty one, is stored.
+			Assert.Null(Properties.Garsatra.Default.Token);
+			Assert.False(new GarsatraStorage().IsAbleToUpload);
 		}
 
 		[Fact]

@@ -7,7 +7,8 @@ namespace Garsatra.Infrastructure.Storages
 {
     /// <summary>
     /// The user's Garsatra cloud account. Its token and user name live in Properties.Garsatra,
-    /// written by LoginManager, so this entry holds only the service kind and its id.
+    /// written by LoginManager and LicenseManager's plan check, so this entry holds only the
+    /// service kind and its id.
     /// </summary>
     [SettingsSerializeAs(SettingsSerializeAs.Xml)]
     public class GarsatraStorage : ServiceStorage

@@ -13,9 +13,9 @@ namespace Garsatra.Services.Managers
 {
     /// <summary>
     /// The user's plan as the Garsatra server reports it (POST ApiDomain/user/plan with the access
-    /// token): the storages and features it includes, its packages and its limits. Until the server
-    /// answers, and without a login, the account is free and unpaid, so every storage whose feature
-    /// the plan lacks is restricted.
+    /// token): the user's name, e-mail and id, the storages and features it includes, its packages
+    /// and its limits. Until the server answers, and without a login, the account is free and
+    /// unpaid, so every storage whose feature the plan lacks is restricted.
     /// </summary>
     public static class LicenseManager
     {
@@ -31,6 +31,11 @@ namespace Garsatra.Services.Managers
         /// Raised after every check, whether or not the server answered.
         /// </summary>
         public static event Action UpdateSettings;
+
+        /// <summary>
+        /// Lets bindings to the static Plan follow it.
+        /// </summary>
+        public static event EventHandler PlanChanged;
 
         /// <summary>
         /// Identity of the first package that has not expired; "free" when there is none.
@@ -109,10 +114,13 @@ namespace Garsatra.Services.Managers
         public static bool StoragepCloud => HasFeature("storage_pcloud");
 
         /// <summary>
-        /// Checks the plan every hour and on resume from sleep, and once now.
+        /// Checks the plan every hour and on resume from sleep, and once now. After each check the
+        /// short-link setting follows the plan: off when signed out or when the check fails.
         /// </summary>
         public static async Task InitBackgroundCheckUserPlan()
         {
+            UpdateSettings += () => Properties.Settings.Default.CanShortLink = !ConnectionLost && HasFeature("short_link");
+
             var timer = new System.Timers.Timer(TimeSpan.FromHours(1).TotalMilliseconds) { Enabled = true };
             timer.Elapsed += async (_, _) => await StartCheck(true);
             timer.Start();
@@ -192,6 +200,10 @@ namespace Garsatra.Services.Managers
             Promo = response?.Promo;
             ReferralCount = response?.ReferralCount ?? 0;
             GoogleDriveShareType = response?.GoogleDriveShareType ?? 0;
+            Properties.Garsatra.Default.UserName = user?.Name;
+            Properties.Garsatra.Default.Email = user?.Mail;
+            Properties.Garsatra.Default.UserId = user?.Identity;
+            PlanChanged?.Invoke(null, EventArgs.Empty);
         }
 
         private static bool HasFeature(string identity)

@@ -25,6 +25,8 @@ namespace Garsatra.Services.Managers
         public static async Task Logout()
         {
             await TryLogout();
+            // Saved, so the sign-out holds after a restart.
+            Properties.Garsatra.Default.Save();
             OnLoggedOut?.Invoke(null, null);
             await LicenseManager.StartCheck(true);
         }
@@ -37,7 +39,7 @@ namespace Garsatra.Services.Managers
             WindowsManager.ActivateSettingsWindow();
         }
 
-        private static async Task<bool> TryAuthorizeService(string code)
+        internal static async Task<bool> TryAuthorizeService(string code)
         {
             try
             {
@@ -102,6 +104,7 @@ namespace Garsatra.Services.Managers
                 Properties.Garsatra.Default.Token = null;
                 Properties.Garsatra.Default.UserName = null;
                 Properties.Garsatra.Default.Email = null;
+                Properties.Garsatra.Default.UserId = null;
             }
         }
 
@@ -169,8 +172,9 @@ namespace Garsatra.Services.Managers
 
         private static async Task<bool> ProcessSuccessfulResponse(LoginResponse response)
         {
-            if (response == null)
-                throw new ArgumentNullException(nameof(response));
+            // A refused code is answered with an error body, which carries no token.
+            if (string.IsNullOrEmpty(response?.Token))
+                throw new InvalidOperationException("The server refused the sign-in code");
 
             // The token is stored encrypted, and this encrypted form is what gets appended to
             // SgsData.

@@ -2,11 +2,14 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Input;
+using AsyncAwaitBestPractices.MVVM;
 using Garsatra.Infrastructure.Commands.Base;
 using Garsatra.Infrastructure.Helpers;
 using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Infrastructure.Storages;
 using Garsatra.Properties;
+using Garsatra.Services.Managers;
+using Garsatra.Services.Storages.Google_Cloud;
 
 namespace Garsatra.Infrastructure.Commands
 {
@@ -20,6 +23,8 @@ namespace Garsatra.Infrastructure.Commands
 		private static ICommand _requestNavigateCommand;
 		private static ICommand _removeSelectedServiceCommand;
 		private static ICommand _clearSelectedServiceCommand;
+		private static ICommand _logoutCommand;
+		private static ICommand _updateGoogleCloudBucketsCommand;
 
 		#endregion
 
@@ -100,6 +105,25 @@ namespace Garsatra.Infrastructure.Commands
 						service.SetToDefault();
 					}
 				});
+			}
+		}
+
+		public static ICommand LogoutCommand
+		{
+			get
+			{
+				return _logoutCommand ?? (_logoutCommand = new AsyncCommand(LoginManager.Logout));
+			}
+		}
+
+		/// <summary>
+		/// Lists the buckets of the project chosen on the Google Cloud page; the parameter is its storage.
+		/// </summary>
+		public static ICommand UpdateGoogleCloudBucketsCommand
+		{
+			get
+			{
+				return _updateGoogleCloudBucketsCommand ?? (_updateGoogleCloudBucketsCommand = new AsyncCommand<ServiceStorage>(GoogleCloudUploader.Instance.ListFoldersAndFill));
 			}
 		}
 	}

@@ -285,12 +285,13 @@ namespace Garsatra.Services.Storages.Google_Cloud
         }
 
         /// <summary>
-        /// Appends bucket names to the existing list and selects the first; the failure notice
-        /// shows whenever no buckets come back.
+        /// Lists the selected project's buckets and selects the first; the failure notice shows
+        /// whenever no buckets come back. With no project selected (the account has several) it
+        /// lists nothing: the user picks the project on the account page and lists them there.
         /// </summary>
         public async Task ListFoldersAndFill(Infrastructure.Storages.ServiceStorage service)
         {
-            if (!(await CheckConnection(service)))
+            if (string.IsNullOrEmpty(((GoogleCloudStorage)service).SelectedProjectId) || !(await CheckConnection(service)))
             {
                 return;
             }
@@ -301,15 +302,7 @@ namespace Garsatra.Services.Storages.Google_Cloud
 
             if (buckets.Any())
             {
-                var storage = (GoogleCloudStorage)service;
-
-                if (storage.Buckets == null)
-                    storage.Buckets = new ObservableCollection<string>();
-
-                foreach (var bucket in buckets)
-                {
-                    ((GoogleCloudStorage)service).Buckets.Add(bucket.Name);
-                }
+                ((GoogleCloudStorage)service).Buckets = new ObservableCollection<string>(buckets.Select(bucket => bucket.Name));
 
                 ((GoogleCloudStorage)service).SelectedBucket = ((GoogleCloudStorage)service).Buckets.FirstOrDefault();
 
