@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using AsyncAwaitBestPractices.MVVM;
 using Garsatra.Infrastructure.Commands.Base;
@@ -9,7 +10,11 @@ using Garsatra.Infrastructure.Stores.Settings;
 using Garsatra.Infrastructure.Storages;
 using Garsatra.Properties;
 using Garsatra.Services.Managers;
+using Garsatra.Services.Managers.Logger;
 using Garsatra.Services.Storages.Google_Cloud;
+using Garsatra.Services.Storages.Google_Drive;
+using Garsatra.Services.Storages.OneDrive;
+using Garsatra.Services.Storages.pCloud;
 
 namespace Garsatra.Infrastructure.Commands
 {
@@ -25,6 +30,7 @@ namespace Garsatra.Infrastructure.Commands
 		private static ICommand _clearSelectedServiceCommand;
 		private static ICommand _logoutCommand;
 		private static ICommand _updateGoogleCloudBucketsCommand;
+		private static ICommand _openFolderCommand;
 
 		#endregion
 
@@ -124,6 +130,45 @@ namespace Garsatra.Infrastructure.Commands
 			get
 			{
 				return _updateGoogleCloudBucketsCommand ?? (_updateGoogleCloudBucketsCommand = new AsyncCommand<ServiceStorage>(GoogleCloudUploader.Instance.ListFoldersAndFill));
+			}
+		}
+
+		/// <summary>
+		/// Opens a folder on the Google Drive, OneDrive or pCloud page of the selected account: the
+		/// folder id in the parameter becomes its upload folder, and its subfolders are listed.
+		/// </summary>
+		public static ICommand OpenFolderCommand
+		{
+			get
+			{
+				return _openFolderCommand ?? (_openFolderCommand = new AsyncCommand<object>(OpenFolder));
+			}
+		}
+
+		private static async Task OpenFolder(object folderId)
+		{
+			try
+			{
+				switch (AccountControlStore.SelectedService)
+				{
+					case GoogleDriveStorage googleDrive:
+						googleDrive.SelectedFolderId = (string)folderId;
+						await GoogleDriveUploader.Instance.ListFoldersAndFill(googleDrive);
+						break;
+					case OneDriveStorage oneDrive:
+						oneDrive.SelectedFolderId = (string)folderId;
+						await OneDriveUploader.Instance.ListFoldersAndFill(oneDrive);
+						break;
+					// pCloud's root has no parent, so going up from it does nothing.
+					case pCloudStorage pCloud when folderId is long id:
+						pCloud.SelectedFolderId = id;
+						await pCloudUploader.Instance.ListFoldersAndFill(pCloud);
+						break;
+				}
+			}
+			catch (Exception exception)
+			{
+				LogManager.WriteExceptionToLog(exception);
 			}
 		}
 	}
