@@ -66,7 +66,7 @@ namespace Garsatra.Commands
             try
             {
 	            var bitmapImage = new BitmapImage();
-	            using (var stream = new FileStream(path, FileMode.Open)) {
+	            using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
 		            bitmapImage.BeginInit();
 		            bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
 		            bitmapImage.StreamSource = stream;
