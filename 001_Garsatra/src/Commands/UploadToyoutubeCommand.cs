@@ -186,7 +186,7 @@ namespace Garsatra.Commands
                     }
                 };
 
-                using (var fileStream = new FileStream(_filePath, FileMode.Open))
+                using (var fileStream = new FileStream(_filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     // Saved here for the percentage in the progress handler; a zero-length file
                     // makes that division give NaN.
@@ -196,7 +196,11 @@ namespace Garsatra.Commands
                     videosInsertRequest.ProgressChanged += videosInsertRequest_ProgressChanged;
                     videosInsertRequest.ResponseReceived += videosInsertRequest_ResponseReceived;
 
-                    await videosInsertRequest.UploadAsync();
+                    IUploadProgress uploadProgress = await videosInsertRequest.UploadAsync();
+                    if (uploadProgress.Status == UploadStatus.Failed)
+                    {
+                        throw uploadProgress.Exception ?? new InvalidOperationException("Upload failed");
+                    }
                 }
             }
             catch (Exception ex)
