@@ -203,7 +203,7 @@ namespace Garsatra.Common
             try
             {
                 var original = new BitmapImage();
-                using (var stream = new FileStream(path, FileMode.Open))
+                using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
                     original.BeginInit();
                     // Without OnLoad the bitmap would read lazily from a stream that is already
@@ -492,8 +492,8 @@ namespace Garsatra.Common
         }
 
         /// <summary>
-        /// Waits on a pool thread so the UI stays free. If the file is not ready within 60 s, or
-        /// the task is cancelled, nothing is uploaded and nothing is cleaned up here.
+        /// Waits on a pool thread so the UI stays free. If the task is cancelled, nothing is
+        /// uploaded and nothing is cleaned up here.
         /// </summary>
         private static void ProcessFileReady(UploadTask task, FileUploadCommand command)
         {
@@ -502,7 +502,8 @@ namespace Garsatra.Common
                 bool ready;
                 try
                 {
-                    ready = task.FileReadySignal.Wait(TimeSpan.FromSeconds(60), task.Token);
+                    task.FileReadySignal.Wait(task.Token);
+                    ready = true;
                 }
                 catch (OperationCanceledException)
                 {
@@ -567,7 +568,7 @@ namespace Garsatra.Common
             catch (Exception e)
             {
                 // On failure the token is cancelled so a waiting upload ends at once instead of
-                // after the 60 s timeout.
+                // waiting for a file that will never be ready.
                 uploadTask.Cts.Cancel();
                 LogManager.WriteExceptionToLog("FilesDroppedCommand", "PrepareFile", e);
             }
@@ -752,11 +753,11 @@ namespace Garsatra.Common
         }
 
         /// <summary>
-        /// These handlers assume RecordVideoWindow is not null, unlike start/pause.
+        /// These handlers do nothing when RecordVideoWindow is null.
         /// </summary>
         private static void RecordStopExecute()
         {
-            if (RecordVideo.RecordVideoWindow.IsRecording)
+            if (RecordVideo.RecordVideoWindow != null && RecordVideo.RecordVideoWindow.IsRecording)
             {
                 RecordVideoDash.Button_ClickStop(null, null);
             }
@@ -764,7 +765,7 @@ namespace Garsatra.Common
 
         private static void RecordArrowExecute()
         {
-            if (RecordVideo.RecordVideoWindow.IsRecording)
+            if (RecordVideo.RecordVideoWindow != null && RecordVideo.RecordVideoWindow.IsRecording)
             {
                 RecordVideoDash.Button_ClickArrow(null, null);
             }
@@ -772,7 +773,7 @@ namespace Garsatra.Common
 
         private static void RecordRectangleExecute()
         {
-            if (RecordVideo.RecordVideoWindow.IsRecording)
+            if (RecordVideo.RecordVideoWindow != null && RecordVideo.RecordVideoWindow.IsRecording)
             {
                 RecordVideoDash.Button_ClickRectangle(null, null);
             }
@@ -780,7 +781,7 @@ namespace Garsatra.Common
 
         private static void RecordPenExecute()
         {
-            if (RecordVideo.RecordVideoWindow.IsRecording)
+            if (RecordVideo.RecordVideoWindow != null && RecordVideo.RecordVideoWindow.IsRecording)
             {
                 RecordVideoDash.Button_ClickPen(null, null);
             }
@@ -788,6 +789,10 @@ namespace Garsatra.Common
 
         private static void RecordWebcamExecute()
         {
+            if (RecordVideo.RecordVideoWindow == null)
+            {
+                return;
+            }
             // The checkbox is flipped first because the click handler reads its new state.
             RecordVideo.RecordVideoWindow.ButtonWebcam.IsChecked = !RecordVideo.RecordVideoWindow.ButtonWebcam.IsChecked;
             RecordVideo.RecordVideoWindow.Button_ClickWebcam(null, null);

@@ -191,8 +191,8 @@ public class FilesDroppedCommand : MainCommand
 	}
 
 	/// <summary>
-	/// Blocks a pool thread until the file is ready, for at most 60 seconds; on timeout or cancel
-	/// nothing is uploaded and no temporary file is removed. The upload itself runs on the main
+	/// Blocks a pool thread until the file is ready; on cancel nothing is uploaded and no
+	/// temporary file is removed. The upload itself runs on the main
 	/// thread, where the clipboard and the windows it touches live.
 	/// </summary>
 	private static void ProcessFileReady(UploadTask task, MainCommand command)
@@ -201,10 +201,8 @@ public class FilesDroppedCommand : MainCommand
 		{
 			try
 			{
-				if (task.FileReadySignal.Wait(TimeSpan.FromSeconds(60.0), task.Token))
-				{
-					MainCommand.ExecuteInMainThread(() => AsyncUpload(task, command));
-				}
+				task.FileReadySignal.Wait(task.Token);
+				MainCommand.ExecuteInMainThread(() => AsyncUpload(task, command));
 			}
 			catch (OperationCanceledException)
 			{
