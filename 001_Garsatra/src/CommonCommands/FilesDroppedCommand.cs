@@ -158,12 +158,14 @@ namespace Garsatra.CommonCommands
         {
             ThreadPool.QueueUserWorkItem(obj =>
             {
-                // The upload goes ahead only if the file is ready within 60 seconds and has not
-                // been cancelled. On timeout nothing happens; on cancellation the wait throws on
-                // the pool thread.
-                if (task.FileReadySignal.Wait(TimeSpan.FromSeconds(60), task.Token))
+                // The upload goes ahead once the file is ready, unless it has been cancelled.
+                try
                 {
+                    task.FileReadySignal.Wait(task.Token);
                     AsyncUpload(task, command);
+                }
+                catch (OperationCanceledException)
+                {
                 }
             });
         }
