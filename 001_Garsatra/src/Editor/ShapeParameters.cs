@@ -38,7 +38,7 @@ namespace Garsatra.Editor
             get { return Math.Round(MeasuresProvider.FromPixelsToUnitsX(_width)); }
             set
             {
-                _width = value;
+                _width = MeasuresProvider.FromUnitsToPixelsX(value);
 
                 OnPropertyChanged("Width");
             }
