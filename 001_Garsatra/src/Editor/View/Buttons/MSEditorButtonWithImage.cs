@@ -64,7 +64,7 @@ namespace Garsatra.Editor.View.Buttons
         public FormattedText GetFText()
         {
             // Both sizing and drawing call this, so the measured width matches the drawn text.
-            return new FormattedText(Title, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Helvetica"), 12, Brushes.White);
+            return new FormattedText(Title ?? "", CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Helvetica"), 12, Brushes.White);
         }
         protected override void DrawCache(DrawingContext dc, Rect rect)
         {
