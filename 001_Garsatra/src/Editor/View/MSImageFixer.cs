@@ -24,7 +24,7 @@ namespace Garsatra.Editor.View
             int stride = width*4;
             var pixelData = new byte[stride*height];
 
-            wrong.CopyPixels(pixelData, stride, 0);
+            new FormatConvertedBitmap(wrong, PixelFormats.Bgra32, null, 0).CopyPixels(pixelData, stride, 0);
 
             return BitmapSource.Create(
                 width, height, dpi, dpi, PixelFormats.Bgra32, null, pixelData, stride);
