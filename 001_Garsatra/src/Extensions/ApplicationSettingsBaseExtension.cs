@@ -110,9 +110,9 @@ namespace Garsatra.Extensions
                     continue;
                 }
 
-                // With no attribute on the property type this yields default(SettingsSerializeAs),
-                // which is String, so the TypeConverter branch handles it.
-                var serializeAs = propertyType.GetAttributeValue((SettingsSerializeAsAttribute ssa) => ssa.SerializeAs);
+                // The serialization mode resolved for this setting (attribute, type converter
+                // support or XML fallback) selects the branch.
+                var serializeAs = settingsProperty.SerializeAs;
 
                 try
                 {

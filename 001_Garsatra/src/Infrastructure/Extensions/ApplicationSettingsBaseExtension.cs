@@ -87,9 +87,9 @@ namespace Garsatra.Infrastructure.Extensions
                             var typeObject = Enum.Parse(type, val.ToString());
                             ObjectExtension.SetPropertyValue(instance, propertyInfo.Name, typeObject);
                         } else {
-                            // With no SettingsSerializeAs attribute on the type this yields the
-                            // enum's default value, String, which falls to the converter branch.
-                            var serializeAs = type.GetAttributeValue<SettingsSerializeAsAttribute, SettingsSerializeAs>(ssa => ssa.SerializeAs);
+                            // The serialization mode resolved for this setting (attribute, type
+                            // converter support or XML fallback) selects the branch.
+                            var serializeAs = setting.SerializeAs;
                             try {
                                 switch (serializeAs) {
                                     case SettingsSerializeAs.Xml:
