@@ -49,6 +49,7 @@ namespace Garsatra.Games {
       // drawing
       var visual = new DrawingVisual();
       using (DrawingContext dc = visual.RenderOpen()) {
+        dc.PushTransform(new ScaleTransform(dpiX / 96, dpiY / 96));
         // background
         dc.DrawRectangle(Brushes.Black, null, new Rect(new Size(width, height)));
         // draw text
@@ -65,8 +66,7 @@ namespace Garsatra.Games {
     }
 
     private static void SaveVisualToPath(DrawingVisual visual, int pixelWidth, int pixelHeight, string path, BarRendererFormat format) {
-      // Rendering at 96 DPI into a larger pixel size keeps the drawing at its unscaled size. Above
-      // 96 DPI, the extra area is left transparent and not enlarged.
+      // Rendering at 96 DPI; RenderPicture has already scaled the drawing to fill the pixel size.
       var bitmap = new RenderTargetBitmap(pixelWidth, pixelHeight, 96, 96, PixelFormats.Pbgra32);
       bitmap.Render(visual);
 
