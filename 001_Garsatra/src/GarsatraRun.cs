@@ -69,11 +69,12 @@ namespace Garsatra
 			if (parameters.ContainsKey("process"))
 			{
 				string path = parameters["process"].Replace("garsatraaction://", "");
-				// The value, once the scheme prefix is removed, must contain a '/'. For
-				// "name/shot.png" the filename is "shot.png".
-				string filename = path.Split('/')[1];
+				// The value, once the scheme prefix is removed, is expected to contain a '/';
+				// without one nothing is forwarded. For "name/shot.png" the filename is "shot.png".
+				string[] pathParts = path.Split('/');
+				string filename = pathParts.Length > 1 ? pathParts[1] : null;
 
-				if (path.StartsWith(ResnapResponseManager.GetProcessName()))
+				if (filename != null && path.StartsWith(ResnapResponseManager.GetProcessName()))
 				{
 					var task = ResnapResponseManager.PostResponse(ResnapResponseManager.SaveResponse(filename));
 					tasks.Add(task);
@@ -130,6 +131,14 @@ namespace Garsatra
 				}
 
 				RunTasks(tasks);
+				try
+				{
+					await Task.WhenAll(tasks);
+				}
+				catch (Exception e)
+				{
+					LogManager.WriteExceptionToLog(e);
+				}
 				Shutdown();
 				return;
 			}
