@@ -87,7 +87,7 @@ namespace Garsatra.Infrastructure.Behaviors
 
 		private void OnMouseMove(object sender, MouseEventArgs e)
 		{
-			if (!AssociatedObject.IsMouseCaptured && e.LeftButton != MouseButtonState.Pressed)
+			if (!AssociatedObject.IsMouseCaptured || e.LeftButton != MouseButtonState.Pressed)
 			{
 				return;
 			}
