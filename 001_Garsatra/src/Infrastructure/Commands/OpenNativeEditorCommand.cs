@@ -141,6 +141,7 @@ namespace Garsatra.Infrastructure.Commands
       }
       catch (Exception ex)
       {
+        TriggersHelper.IsEditorActive = false;
         LogManager.WriteExceptionToLog("EditorOpenCommand", "ShowEditor", ex);
         NotificationManager.ShowSimpleText(ShowEditorExceptionMessage);
       }
