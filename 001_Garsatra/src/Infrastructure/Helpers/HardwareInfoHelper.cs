@@ -321,7 +321,7 @@ namespace Garsatra.Infrastructure.Helpers
                 foreach (ManagementObject mo in moc)
                 {
                     if (defaultIPGateway == string.Empty && (bool)mo["IPEnabled"])
-                        defaultIPGateway = mo["DefaultIPGateway"].ToString();
+                        defaultIPGateway = ((string[])mo["DefaultIPGateway"])[0];
 
                     mo.Dispose();
                 }
