@@ -74,6 +74,7 @@ namespace Garsatra.Infrastructure.Helpers
                 // The stream must be flushed before decoding, otherwise the decoder would read an
                 // incomplete PNG.
                 await encoder.FlushAsync();
+                stream.Seek(0);
 
                 var decoder = await BitmapDecoder.CreateAsync(stream);
                 var swBitmap = await decoder.GetSoftwareBitmapAsync();
