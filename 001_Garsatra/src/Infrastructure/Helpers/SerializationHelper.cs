@@ -406,7 +406,13 @@ namespace Garsatra.Infrastructure.Helpers
             //Create new version folder if it doesn't exist.
             //This version folder is needed to make Settings migration.
             //Version should be less than current one.
-            var newVersion = new Version(currentVersion.Major, currentVersion.Minor, currentVersion.Build, currentVersion.Revision - 1);
+            var newVersion = currentVersion.Revision > 0
+                ? new Version(currentVersion.Major, currentVersion.Minor, currentVersion.Build, currentVersion.Revision - 1)
+                : currentVersion.Build > 0
+                    ? new Version(currentVersion.Major, currentVersion.Minor, currentVersion.Build - 1, int.MaxValue)
+                    : currentVersion.Minor > 0
+                        ? new Version(currentVersion.Major, currentVersion.Minor - 1, int.MaxValue, int.MaxValue)
+                        : new Version(currentVersion.Major - 1, int.MaxValue, int.MaxValue, int.MaxValue);
             // currentDir stays empty when no folder matches the running version, so the path then
             // falls back to the version name relative to the working directory.
             var currentVersionPath = Path.Combine(currentDir, newVersion.ToString());
