@@ -115,9 +115,8 @@ namespace Garsatra.Infrastructure.Helpers
             get { return _isSettingsMenuActive; }
             set
             {
-                // Setting this raises no ConditionChanged, so idleness is recomputed only when
-                // another input changes.
                 _isSettingsMenuActive = value;
+                ConditionChanged?.Invoke();
             }
         }
 

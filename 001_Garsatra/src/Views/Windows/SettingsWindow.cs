@@ -19,8 +19,8 @@ namespace Garsatra.Views.Windows
         public SettingsWindow()
         {
             InitializeComponent();
-            // The flag is raised for as long as this window lives and is lowered again in the
-            // closing handler.
+            // The flag is raised for as long as this window lives and is lowered again once it
+            // has closed, so that commands waiting for idle don't capture this window.
             TriggersHelper.IsSettingsMenuActive = true;
         }
 
@@ -48,6 +48,11 @@ namespace Garsatra.Views.Windows
             SettingsWindowStore.SelectedMenu = SettingsMenu.General;
             SettingsWindowStore.SelectedPopUp = PopUp.Nothing;
             AccountControlStore.SelectedService = ServiceStorageHelper.GetGarsatraService();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
             TriggersHelper.IsSettingsMenuActive = false;
         }
 
