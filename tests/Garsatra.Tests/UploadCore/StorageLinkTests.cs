@@ -35,6 +35,14 @@ namespace Garsatra.Tests.UploadCore
 		}
 
 		[Fact]
+		public void AClonedFtpsStorageStaysFtps()
+		{
+			var clone = Assert.IsType<FtpsStorage>(new FtpsStorage { Host = "files.example" }.Clone());
+
+			Assert.Equal("files.example", clone.Host);
+		}
+
+		[Fact]
 		public void FileServerLinksCarryTheirSchemeAndFolder()
 		{
 			Assert.Equal("ftp://files.example/shots", new FtpStorage { Host = "files.example/", Path = "/shots/" }.BaseUrl);

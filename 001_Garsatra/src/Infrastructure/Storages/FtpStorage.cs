@@ -114,11 +114,11 @@ namespace Garsatra.Infrastructure.Storages
         }
 
         /// <summary>
-        /// Always creates an FtpStorage, so cloning an FtpsStorage also yields a plain FTP entry.
+        /// Creates an instance of the same runtime type, so cloning an FtpsStorage yields an FTPS entry.
         /// </summary>
         public override object Clone()
         {
-            var item = new FtpStorage();
+            var item = (FtpStorage)System.Activator.CreateInstance(GetType());
 
             CloneTo(item);
             item.IsPassiveMode = IsPassiveMode;
