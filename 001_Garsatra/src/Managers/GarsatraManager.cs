@@ -68,11 +68,13 @@ namespace Garsatra.Managers
                 if (ea.PropertyName == "Hotkey_MFG")
                 {
                     RefreshSavedPhrases();
+                    RefreshSettingsForMFG();
                 }
 
                 if (ea.PropertyName == "MFG_OutputFolderPath")
                 {
                     RefreshPathToGameShots();
+                    RefreshSettingsForMFG();
                 }
             };
         }
@@ -189,6 +191,10 @@ namespace Garsatra.Managers
             {
                 string MFGLocalizedName = LanguageManager.GetPhraseFromDictionary(dict, Phrases.MFG);
                 string mfgLinkPath = Path.Combine(desktopDir, MFGLocalizedName + ".lnk");
+                if (string.Equals(previousMFGLinkPath, mfgLinkPath, StringComparison.OrdinalIgnoreCase))
+                {
+                    return;
+                }
 
                 // If a shortcut with the new name already exists, the old one is deleted instead,
                 // because File.Move throws when the destination exists.
