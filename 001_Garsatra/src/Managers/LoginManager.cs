@@ -148,6 +148,11 @@ namespace Garsatra.Managers
         {
             try
             {
+                if (response?.User?.Name == null || response.User.Mail == null)
+                {
+                    throw new ArgumentException("Incomplete login response", "response");
+                }
+
                 ProcessSuccessfulResponse(response);
                 return true;
             }
