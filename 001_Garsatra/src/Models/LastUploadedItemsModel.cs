@@ -100,9 +100,10 @@ namespace Garsatra.Models
 			}
 
 
-			// The static settings object keeps a reference to this handler, so the model stays
-			// alive as long as the settings do.
-			Settings.Default.PropertyChanged += UpdateSettings_PropertyChanged;
+			// The static settings object holds this handler only weakly, so the model can be
+			// collected once nothing else references it.
+			System.ComponentModel.PropertyChangedEventManager.AddHandler(Settings.Default, UpdateSettings_PropertyChanged, nameof(Settings.Default.IsShortLinks));
+			System.ComponentModel.PropertyChangedEventManager.AddHandler(Settings.Default, UpdateSettings_PropertyChanged, nameof(Settings.Default.Language));
 		}
 
 		private void UpdateSettings_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
