@@ -65,6 +65,14 @@ namespace Garsatra.RecordVideo
             IsClosing = true;
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            Settings.Default.PropertyChanged -= DefaultOnPropertyChanged;
+            RecordVideo.GetInstance().PropertyChanged -= Recording_OnPropertyChanged;
+
+            base.OnClosed(e);
+        }
+
         /// <summary>
         /// Alt+F4 arrives as Key.System with the real key in SystemKey, so both Alt and SystemKey
         /// are checked; every other key passes through.

@@ -15,6 +15,7 @@ public partial class VideoOverlayWindow
         InitializeComponent();
         // The flag follows every show and hide, the first one included.
         IsVisibleChanged += (_, _) => TriggersHelper.IsVideoRecordActive = IsVisible;
+        Closed += (_, _) => Properties.Settings.Default.PropertyChanged -= DefaultOnPropertyChanged;
     }
 
     private void VideoOverlayWindow_OnLoaded(object sender, RoutedEventArgs e)
