@@ -63,6 +63,7 @@ namespace Garsatra.RecordVideo
         private void RecordFrame_OnClosing(object sender, CancelEventArgs e)
         {
             _isClosing = true;
+            Garsatra.Properties.Settings.Default.PropertyChanged -= DefaultOnPropertyChanged;
         }
 
         private void DefaultOnPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -321,6 +322,7 @@ namespace Garsatra.RecordVideo
             // re-clamps instead of recentring.
             _mousePosChange = true;
             CorrectFramePosition();
+            _mousePosChange = false;
         }
     }
 }
