@@ -431,6 +431,8 @@ namespace Garsatra.RecordVideo
         /// </summary>
         private void CloseUI()
         {
+            Settings.Default.PropertyChanged -= DefaultOnPropertyChanged;
+
             _frame?.Close();
             _dash?.Close();
             _webcam?.WebcamCaptureElement.Stop();
