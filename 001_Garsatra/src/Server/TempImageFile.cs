@@ -32,7 +32,9 @@ namespace Garsatra.Server
         {
             // GetTempFileName creates an empty file and returns its full path; appending .png
             // names a second file, and Combine keeps the already rooted path.
-            FilePath = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + ".png");
+            var placeholder = Path.GetTempFileName();
+            File.Delete(placeholder);
+            FilePath = Path.Combine(Path.GetTempPath(), placeholder + ".png");
         }
 
         private void WriteBuffer(byte[] buffer)

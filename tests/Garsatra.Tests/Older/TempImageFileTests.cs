@@ -17,6 +17,8 @@ namespace Garsatra.Tests.Older
 				path = file.FilePath;
 				Assert.Equal(".png", Path.GetExtension(path));
 				Assert.Equal(buffer, File.ReadAllBytes(path));
+				// No empty placeholder is left beside it.
+				Assert.False(File.Exists(Path.ChangeExtension(path, null)));
 			}
 
 			Assert.False(File.Exists(path));
