@@ -58,7 +58,7 @@ namespace Garsatra.Services.AI
             catch (Exception ex)
             {
                 LogManager.WriteExceptionToLog(nameof(CheckTextSafetyAsync), ex, $"Error checking content safety: {ex.Message}");
-                return (true, null);
+                return (false, "The content safety check could not be completed.");
             }
         }
         
