@@ -144,7 +144,7 @@ namespace Garsatra.Services.Garsatra
             ServerStandardAnswer answer;
             // The file stream stays open only for the Upload call; bytesCount is taken from
             // FileInfo beforehand.
-            using (var stream = new FileStream(parArgs.FilePath,FileMode.Open))
+            using (var stream = new FileStream(parArgs.FilePath,FileMode.Open,FileAccess.Read,FileShare.ReadWrite))
             {
                 uploadParamers.dataStream = stream;
                 answer = uploadRequest.Upload(uploadParamers);
