@@ -216,7 +216,7 @@ namespace Garsatra.Services.Managers.Logger
             {
                 var log = EventLog.GetEventLogs().FirstOrDefault(r => r.Log == "Application");
                 var entries = log?.Entries.Cast<EventLogEntry>().Where(r =>
-                     r.TimeGenerated >= Settings.Default.EventlogMergingDate &&
+                     r.TimeGenerated.ToUniversalTime() >= Settings.Default.EventlogMergingDate &&
                      r.Source == AssemblyHelper.GetAppName &&
                      r.EntryType == EventLogEntryType.Error &&
                      r.InstanceId == 1000
@@ -251,22 +251,27 @@ namespace Garsatra.Services.Managers.Logger
             // dropped.
             Serilog.Log.CloseAndFlush();
             var jsonSerialized = new JArray();
-            using (var stream = File.Open(LogFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-            using (var textReader = new StreamReader(stream))
+            try
             {
-                while (!textReader.EndOfStream)
+                using (var stream = File.Open(LogFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (var textReader = new StreamReader(stream))
                 {
-                    var line = textReader.ReadLine();
-                    if (line != null)
+                    while (!textReader.EndOfStream)
                     {
-                        var item = JsonConvert.DeserializeObject(line);
-                        jsonSerialized.Add(item);
+                        var line = textReader.ReadLine();
+                        if (line != null)
+                        {
+                            var item = JsonConvert.DeserializeObject(line);
+                            jsonSerialized.Add(item);
+                        }
                     }
                 }
             }
-
-            // Logging restarts with the current settings level.
-            SetupLogger();
+            finally
+            {
+                // Logging restarts with the current settings level.
+                SetupLogger();
+            }
             return jsonSerialized;
         }
     }
