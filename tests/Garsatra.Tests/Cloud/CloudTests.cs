@@ -48,17 +48,23 @@ namespace Garsatra.Tests.Cloud
 		async Task<LoginResponse> LogIn(string password)
 		{
 			var state = (await GenerateStateRequest.Send()).State;
+			var redirect = await TypePassword(state, password);
+			var code = redirect == null ? null : HttpUtility.ParseQueryString(redirect.Query)["code"];
 
+			var response = await BaseLoginRequest.Send(state, code);
+			Properties.Garsatra.Default.Token = CryptoHelper.Encrypt(response.Token);
+			return response;
+		}
+
+		/// <summary>The cloud's page: the link it sends back to the app's scheme, or null on a refusal.</summary>
+		async Task<Uri> TypePassword(string state, string password)
+		{
 			using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 			var page = await browser.PostAsync(_cloud.Address + "/login", new FormUrlEncodedContent(new Dictionary<string, string>
 			{
 				{ "state", state }, { "mail", Mail }, { "pass", password }
 			}));
-			var code = page.Headers.Location == null ? null : HttpUtility.ParseQueryString(page.Headers.Location.Query)["code"];
-
-			var response = await BaseLoginRequest.Send(state, code);
-			Properties.Garsatra.Default.Token = CryptoHelper.Encrypt(response.Token);
-			return response;
+			return page.Headers.Location;
 		}
 
 		[Fact]
@@ -120,6 +126,16 @@ namespace Garsatra.Tests.Cloud
 			// The refusal's body carries no token, and none, not even an empty one, is stored.
 			Assert.Null(Properties.Garsatra.Default.Token);
 			Assert.False(new GarsatraStorage().IsAbleToUpload);
+		}
+
+		[Fact]
+		public async Task ARedirectCarryingAStateTheProgramNeverIssuedIsRefused()
+		{
+			// A valid code with its own state, as a forged link would carry it.
+			var redirect = await TypePassword((await GenerateStateRequest.Send()).State, Password);
+
+			Assert.False(await LoginManager.TryAuthorizeService(redirect.Query));
+			Assert.Null(Properties.Garsatra.Default.Token);
 		}
 
 		[Fact]

@@ -60,7 +60,8 @@ namespace Garsatra.Services.Managers
                 if (arr.Length > 1)
                 {
                     code = arr[0];
-                    _state = arr[1];
+                    if (arr[1] != _state)
+                        return false;
                 }
 
                 LoginResponse response;
