@@ -147,11 +147,11 @@ namespace Garsatra.Services.Managers
 
         /// <summary>
         /// %1 is quoted so paths with spaces reach the exe as one argument; the exe path itself is
-        /// not quoted.
+        /// quoted as well.
         /// </summary>
-        private static string GetFilesCommand(string pathToExe) => $@"{pathToExe} /uploadfile ""%1""";
+        private static string GetFilesCommand(string pathToExe) => $@"""{pathToExe}"" /uploadfile ""%1""";
 
-        private static string GetFoldersCommand(string pathToExe) => $@"{pathToExe} /uploadfolder ""%1""";
+        private static string GetFoldersCommand(string pathToExe) => $@"""{pathToExe}"" /uploadfolder ""%1""";
 
         private static string GetIconPath() => AppIconFinderHelper.GetAppIconPath();
 
