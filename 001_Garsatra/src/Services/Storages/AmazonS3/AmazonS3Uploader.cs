@@ -37,6 +37,7 @@ namespace Garsatra.Services.Storages.AmazonS3
             // The progress handler is static and reads this key, so it must be set before any
             // progress event can fire.
             _key = parameters.UploadProgressKey;
+            string objectKey = null;
             try
             {
                 Validate(parameters.ServiceStorage);
@@ -64,11 +65,12 @@ namespace Garsatra.Services.Storages.AmazonS3
 
                     ProgressBarManager.SetProgress(_key, 0);
 
+                    objectKey = PrepareS3Folder(parameters.ServiceStorage.Path, fileName);
                     var request = new TransferUtilityUploadRequest
                     {
                         BucketName = ((S3Storage) parameters.ServiceStorage).SelectedBucket,
                         FilePath = parameters.FilePath,
-                        Key = PrepareS3Folder(parameters.ServiceStorage.Path, fileName)
+                        Key = objectKey
                     };
                     if (((S3Storage) parameters.ServiceStorage).IsPublicLinks)
                     {
@@ -77,15 +79,14 @@ namespace Garsatra.Services.Storages.AmazonS3
                     request.UploadProgressEvent += UploadRequest_UploadPartProgressEvent;
 
                     // The cancellation token is passed in, so cancelling usually throws here. That
-                    // leads to the catch, which reports a failure rather than a cancel.
+                    // leads to the cancellation catch, which reports a cancel.
                     await fileTransferUtility.UploadAsync(request, parameters.CToken);
 
                     if (parameters.CToken.IsCancellationRequested)
                     {
                         ProgressBarManager.HideProgress(_key);
-                        // Aborts every incomplete multipart upload in the bucket started before
-                        // now, not just the one from this upload.
-                        await AbortMultipartUploadAsync(parameters.ServiceStorage);
+                        // Aborts the incomplete multipart uploads for this upload's key only.
+                        await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
 
                         return new UploadCanceledResult();
                     }
@@ -100,11 +101,17 @@ namespace Garsatra.Services.Storages.AmazonS3
                     return new UploadSuccessResult(link);
                 }
             }
+            catch (OperationCanceledException) when (parameters.CToken.IsCancellationRequested)
+            {
+                ProgressBarManager.HideProgress(_key);
+                await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
+                return new UploadCanceledResult();
+            }
             catch (Exception ex)
             {
                 ProgressBarManager.HideProgress(_key);
                 LogManager.WriteExceptionToLog(ex);
-                await AbortMultipartUploadAsync(parameters.ServiceStorage);
+                await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
                 return new UploadFailResult();
             }
         }
@@ -225,17 +232,32 @@ namespace Garsatra.Services.Storages.AmazonS3
             }
         }
 
-        private static async Task AbortMultipartUploadAsync(ServiceStorage service)
+        private static async Task AbortMultipartUploadAsync(ServiceStorage service, string key)
         {
+            if (key == null)
+            {
+                return;
+            }
+
             try
             {
+                var bucket = ((S3Storage) service).SelectedBucket;
                 var region = RegionEndpoint.GetBySystemName(((S3Storage) service).Region);
                 using (var client = new AmazonS3Client(service.Login,
                     CryptoHelper.Decrypt(service.Password, "AbortMultipartUploadAsync"), region))
                 {
-                    var fileTransferUtility = new TransferUtility(client);
-                    await fileTransferUtility.AbortMultipartUploadsAsync(((S3Storage) service).SelectedBucket,
-                        DateTime.Now);
+                    var uploads = await client.ListMultipartUploadsAsync(new ListMultipartUploadsRequest
+                    {
+                        BucketName = bucket,
+                        Prefix = key
+                    });
+                    foreach (var upload in uploads.MultipartUploads)
+                    {
+                        if (upload.Key == key)
+                        {
+                            await client.AbortMultipartUploadAsync(bucket, key, upload.UploadId);
+                        }
+                    }
                 }
             }
             catch (AmazonS3Exception ex)
