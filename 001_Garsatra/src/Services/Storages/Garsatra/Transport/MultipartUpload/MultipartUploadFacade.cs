@@ -67,9 +67,9 @@ namespace Garsatra.Services.Storages.Garsatra.Transport.MultipartUpload
                 // Example: a 70 MB file gives ceil(70/32) = 3 chunks, the last being 70 - 64 = 6
                 // MB; an empty file gives 0 chunks.
                 var chunksCount = (int)Math.Ceiling((double)fileLength / MaxPortionSize);
-                // The int cast of fileLength limits this figure to files under 2 GB; beyond that
-                // it wraps.
-                var lastChunkSize = (int)fileLength - (MaxPortionSize * (chunksCount - 1));
+                // Computed in long arithmetic; the result never exceeds one portion, so it fits
+                // an int.
+                var lastChunkSize = (int)(fileLength - ((long)MaxPortionSize * (chunksCount - 1)));
                 // With a single chunk the maximum chunk size sent equals the file size rather than
                 // 32 MB.
                 var chunkSize = chunksCount > 1 ? MaxPortionSize : lastChunkSize;
