@@ -160,7 +160,17 @@ namespace Garsatra.Services.Storages.OneDrive
                     storage.UserId = account.HomeAccountId.Identifier;
                     return true;
                 }
-                if (await MsGraphHelper.TryGetToken(storage.UserId))
+                bool hasToken;
+                try
+                {
+                    hasToken = await MsGraphHelper.TryGetToken(storage.UserId);
+                }
+                catch (Exception ex)
+                {
+                    LogManager.WriteExceptionToLog(ex);
+                    hasToken = false;
+                }
+                if (hasToken)
                 {
                     return true;
                 }
