@@ -73,6 +73,7 @@ namespace Garsatra.Services.S3Compatible
 		public override async Task<UploadResult> UploadFile(UploadParameters parameters)
 		{
 			_key = parameters.UploadProgressKey;
+			string objectKey = null;
 			try
 			{
 				Validate();
@@ -107,6 +108,7 @@ namespace Garsatra.Services.S3Compatible
 						Key = PrepareS3Folder(Properties.S3Compatible.Default.Path, fileName)
 					};
 
+					objectKey = fileTransferUtilityRequest.Key;
 					fileTransferUtilityRequest.UploadProgressEvent += UploadRequest_UploadPartProgressEvent;
 
 					await fileTransferUtility.UploadAsync(fileTransferUtilityRequest, parameters.CToken);
@@ -125,11 +127,17 @@ namespace Garsatra.Services.S3Compatible
 					return new UploadSuccessResult(link);
 				}
 			}
+			catch (OperationCanceledException) when (parameters.CToken.IsCancellationRequested)
+			{
+				ProgressBarManager.HideProgress(_key);
+				await AbortMultipartUploadAsync(objectKey);
+				return new UploadCanceledResult();
+			}
 			catch (Exception exc)
 			{
 				ProgressBarManager.HideProgress(_key);
 				LogManager.WriteExceptionToLog(exc);
-				await AbortMultipartUploadAsync();
+				await AbortMultipartUploadAsync(objectKey);
 			}
 			return new UploadFailResult();
 		}
@@ -205,8 +213,10 @@ namespace Garsatra.Services.S3Compatible
 			}
 		}
 
-		private static async Task AbortMultipartUploadAsync()
+		private static async Task AbortMultipartUploadAsync(string key)
 		{
+			if (key == null)
+				return;
 			try
 			{
 				var config = new AmazonS3Config
@@ -219,8 +229,10 @@ namespace Garsatra.Services.S3Compatible
 				using (var client = new AmazonS3Client(Properties.S3Compatible.Default.AccessKeyId,
 					CryptoHelper.Decrypt(Properties.S3Compatible.Default.SecretAccessKey), config))
 				{
-					var fileTransferUtility = new TransferUtility(client);
-					await fileTransferUtility.AbortMultipartUploadsAsync(Properties.S3Compatible.Default.BucketName, DateTime.Now);
+					var uploads = await client.ListMultipartUploadsAsync(new ListMultipartUploadsRequest { BucketName = Properties.S3Compatible.Default.BucketName, Prefix = key });
+					foreach (var upload in uploads.MultipartUploads)
+						if (upload.Key == key)
+							await client.AbortMultipartUploadAsync(Properties.S3Compatible.Default.BucketName, key, upload.UploadId);
 				}
 			}
 			catch (AmazonS3Exception exc)

@@ -38,6 +38,7 @@ namespace Garsatra.Services.Storages.S3Compatible
         public override async Task<UploadResult> UploadFile(UploadParameters parameters)
         {
             _key = parameters.UploadProgressKey;
+            string objectKey = null;
             try
             {
                 Validate(parameters.ServiceStorage);
@@ -84,6 +85,7 @@ namespace Garsatra.Services.Storages.S3Compatible
                     // Objects are made public-read only when public links are enabled. Otherwise
                     // the bucket's default ACL applies.
                     if (((S3Storage) parameters.ServiceStorage).IsPublicLinks) request.CannedACL = S3CannedACL.PublicRead;
+                    objectKey = request.Key;
 
                     request.UploadProgressEvent += UploadRequest_UploadPartProgressEvent;
                     await fileTransferUtility.UploadAsync(request, parameters.CToken);
@@ -92,7 +94,7 @@ namespace Garsatra.Services.Storages.S3Compatible
                     if (parameters.CToken.IsCancellationRequested)
                     {
                         ProgressBarManager.HideProgress(_key);
-                        await AbortMultipartUploadAsync(parameters.ServiceStorage);
+                        await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
                         return new UploadCanceledResult();
                     }
 
@@ -104,13 +106,19 @@ namespace Garsatra.Services.Storages.S3Compatible
                     return new UploadSuccessResult(resultUrl);
                 }
             }
+            catch (OperationCanceledException) when (parameters.CToken.IsCancellationRequested)
+            {
+                ProgressBarManager.HideProgress(_key);
+                await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
+                return new UploadCanceledResult();
+            }
             catch (Exception ex)
             {
                 // Any failure hides progress, logs the exception and aborts unfinished multipart
                 // parts before reporting a plain failure.
                 ProgressBarManager.HideProgress(_key);
                 LogManager.WriteExceptionToLog(ex);
-                await AbortMultipartUploadAsync(parameters.ServiceStorage);
+                await AbortMultipartUploadAsync(parameters.ServiceStorage, objectKey);
                 return new UploadFailResult();
             }
         }
@@ -190,7 +198,7 @@ namespace Garsatra.Services.Storages.S3Compatible
             }
         }
 
-        private static async Task AbortMultipartUploadAsync(ServiceStorage service)
+        private static async Task AbortMultipartUploadAsync(ServiceStorage service, string key)
         {
             try
             {
@@ -203,11 +211,17 @@ namespace Garsatra.Services.Storages.S3Compatible
 
                 using (var client = new AmazonS3Client(service.Login, CryptoHelper.Decrypt(service.Password, nameof(AbortMultipartUploadAsync)), config))
                 {
-                    var utility = new TransferUtility(client);
-                    // Aborts every unfinished multipart upload in the selected bucket that was
-                    // started before now, not just the one from this call.
-                    await utility.AbortMultipartUploadsAsync(((S3Storage) service).SelectedBucket,
-                        DateTime.Now);
+                    // Aborts only the unfinished multipart uploads for the object key of this upload.
+                    if (key == null) return;
+                    var bucket = ((S3Storage) service).SelectedBucket;
+                    var uploads = await client.ListMultipartUploadsAsync(new ListMultipartUploadsRequest
+                    {
+                        BucketName = bucket,
+                        Prefix = key
+                    });
+                    foreach (var upload in uploads.MultipartUploads)
+                        if (upload.Key == key)
+                            await client.AbortMultipartUploadAsync(bucket, upload.Key, upload.UploadId);
                 }
             }
             catch (AmazonS3Exception ex)
