@@ -52,7 +52,7 @@ namespace Garsatra.Streaming.UI
 
         public void SetDisableChange()
         {
-            _wnd.SetCantChange();
+            _wnd?.SetCantChange();
         }
 
         private void OnWebcamIndexChanged(object sender, EventArgs ea)
@@ -116,7 +116,8 @@ namespace Garsatra.Streaming.UI
                 if (_webcam != null)
                 {
                     Core.Common.GoogleAnalytics.GoogleAnalyticsProvider.GoogleAnalytics.AppendToAnalytics("screencast", "webcam", "turn_off");
-                    _wnd.PositionInUnitsChanged -= _webcam.HandlePositionChanged;
+                    if (_wnd != null)
+                        _wnd.PositionInUnitsChanged -= _webcam.HandlePositionChanged;
                     _webcam.Dispose();
                     _webcam = null;
                 }
