@@ -83,7 +83,7 @@ namespace Garsatra.Transport.S3
             int bytesRead = 0;
             long total = ContentLength;
             double uploaded = 0;
-            using (FileStream input = new FileStream(LocalFilePath, FileMode.Open))
+            using (FileStream input = new FileStream(LocalFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 while ((bytesRead = input.Read(buffer, 0, 1024 * 1000)) > 0)
                 {
@@ -101,7 +101,7 @@ namespace Garsatra.Transport.S3
         {
             SHA256 hasher = SHA256.Create();
             byte[] hashBytes;
-            using (FileStream input = new FileStream(LocalFilePath, FileMode.Open))
+            using (FileStream input = new FileStream(LocalFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 hashBytes = hasher.ComputeHash(input);
             }
