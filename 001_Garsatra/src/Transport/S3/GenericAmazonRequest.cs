@@ -139,6 +139,7 @@ namespace Garsatra.Transport.S3
                                 LogManager.WriteMessageToLog("GenericAmazonRequest.PerformRequest[MovedPermanently]",
                                     "Permanent redirect");
 
+                                string endpoint = null;
                                 try
                                 {
                                     // The new endpoint is saved for later requests before this one
@@ -149,6 +150,7 @@ namespace Garsatra.Transport.S3
                                     if (match.Success)
                                     {
                                         var address = match.Groups["ep"].Value;
+                                        endpoint = address;
                                         SettingsManager.Instance.AmazonS3Service.BucketAddress = "https://" + address;
                                         SettingsManager.Instance.Save();
                                     }
@@ -159,11 +161,17 @@ namespace Garsatra.Transport.S3
                                 }
 
                                 string redirectAddress;
-                                // The Location header is preferred. Without it, the request is
-                                // re-sent to the URI that answered.
+                                // The Location header is preferred. Without it, the endpoint from
+                                // the body is used, and failing that the request is re-sent to
+                                // the URI that answered.
                                 if (Array.IndexOf(httpResponse.Headers.AllKeys, "Location") >= 0)
                                 {
                                     redirectAddress = httpResponse.Headers["Location"];
+                                }
+                                else if (!string.IsNullOrEmpty(endpoint))
+                                {
+                                    var builder = new UriBuilder(httpResponse.ResponseUri) { Scheme = "https", Host = endpoint, Port = -1 };
+                                    redirectAddress = builder.Uri.ToString();
                                 }
                                 else
                                 {
