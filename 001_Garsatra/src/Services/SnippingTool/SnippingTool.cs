@@ -847,14 +847,14 @@ namespace Garsatra.Services.SnippingTool
                     // at the screen edge. The quadrant is not updated while dragging.
                     if (mousePoint.X > _startPoint.X)
                     {
-                        if (mousePoint.X + popupWidth + PopupOffset > currentScreenBounds.Right)
+                        if (mousePoint.X + popupWidth + PopupOffset > currentScreenBounds.Right / currentScreen.ScaleFactor)
                             controlLeft = mousePoint.X - popupWidth - PopupOffset;
                         else
                             controlLeft = mousePoint.X + PopupOffset;
                     }
                     else
                     {
-                        if (mousePoint.X - popupWidth - PopupOffset < currentScreenBounds.Left)
+                        if (mousePoint.X - popupWidth - PopupOffset < currentScreenBounds.Left / currentScreen.ScaleFactor)
                             controlLeft = mousePoint.X + PopupOffset;
                         else
                             controlLeft = mousePoint.X - popupWidth - PopupOffset;
@@ -862,14 +862,14 @@ namespace Garsatra.Services.SnippingTool
 
                     if (mousePoint.Y > _startPoint.Y)
                     {
-                        if (mousePoint.Y + popupHeight + PopupOffset > currentScreenBounds.Bottom)
+                        if (mousePoint.Y + popupHeight + PopupOffset > currentScreenBounds.Bottom / currentScreen.ScaleFactor)
                             controlTop = mousePoint.Y - popupHeight - PopupOffset;
                         else
                             controlTop = mousePoint.Y + PopupOffset;
                     }
                     else
                     {
-                        if (mousePoint.Y - popupHeight - PopupOffset < currentScreenBounds.Top)
+                        if (mousePoint.Y - popupHeight - PopupOffset < currentScreenBounds.Top / currentScreen.ScaleFactor)
                             controlTop = mousePoint.Y + PopupOffset;
                         else
                             controlTop = mousePoint.Y - popupHeight - PopupOffset;

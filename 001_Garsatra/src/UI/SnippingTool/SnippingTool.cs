@@ -887,7 +887,7 @@ namespace Garsatra.UI.SnippingTool
                 // side when it would pass the screen edge.
                 if (mousePoint.X > _startPoint.X)
                 {
-                    if (mousePoint.X + magnifierWidth + PopupOffset > screen.Right)
+                    if (mousePoint.X + magnifierWidth + PopupOffset > screen.Right / DpiHelper.CurrentScale.Width)
                     {
                         xPosition = mousePoint.X - magnifierWidth - PopupOffset;
                     }
@@ -898,7 +898,7 @@ namespace Garsatra.UI.SnippingTool
                 }
                 else
                 {
-                    if (mousePoint.X - magnifierWidth - PopupOffset < screen.Left)
+                    if (mousePoint.X - magnifierWidth - PopupOffset < screen.Left / DpiHelper.CurrentScale.Width)
                     {
                         xPosition = mousePoint.X + PopupOffset;
                     }
@@ -910,7 +910,7 @@ namespace Garsatra.UI.SnippingTool
 
                 if (mousePoint.Y > _startPoint.Y)
                 {
-                    if (mousePoint.Y + magnifierHeight + PopupOffset > screen.Bottom)
+                    if (mousePoint.Y + magnifierHeight + PopupOffset > screen.Bottom / DpiHelper.CurrentScale.Height)
                     {
                         yPosition = mousePoint.Y - magnifierHeight - PopupOffset;
                     }
@@ -921,7 +921,7 @@ namespace Garsatra.UI.SnippingTool
                 }
                 else
                 {
-                    if (mousePoint.Y - magnifierHeight - PopupOffset < screen.Top)
+                    if (mousePoint.Y - magnifierHeight - PopupOffset < screen.Top / DpiHelper.CurrentScale.Height)
                     {
                         yPosition = mousePoint.Y + PopupOffset;
                     }
