@@ -144,7 +144,7 @@ namespace Garsatra.ViewModels
 
         private void RefreshServiceNames() {
             // Добавляем на первое место в списке фильтра пункт «По всем сервисам» из локализации.
-            var services = ItemsView.Cast<UploadItem>()
+            var services = Settings.Default.LastUploadItemsCollection.Cast<UploadItem>()
                 .Where(item => item != null && !string.IsNullOrEmpty(item.ServiceName))
                 .Select(item => item.ServiceName)
                 .Distinct()
