@@ -331,7 +331,7 @@ namespace Garsatra.Services.Storages.Core
 			}
 
 
-			// Stays null unless the AI check runs and finds nothing sensitive; it is stored with
+			// Stays null unless the AI check runs and doesn't find the text safe; it is stored with
 			// the upload history item.
 			string aiExplanation = null;
 			if (Settings.Default.AskAI)
@@ -344,11 +344,11 @@ namespace Garsatra.Services.Storages.Core
 						var text = await OCRHelper.ExtractText(fileStream);
 						if (!string.IsNullOrWhiteSpace(text))
 						{
-							var (hasSensitiveText, explanation) = await ContentSafetyChecker.CheckTextSafetyAsync(text);
+							var (isSafe, explanation) = await ContentSafetyChecker.CheckTextSafetyAsync(text);
 
-							// An explanation is shown and kept only when no sensitive text was
-							// found.
-							if (!hasSensitiveText)
+							// An explanation is shown and kept only when the text was found not
+							// safe.
+							if (!isSafe)
 							{
 								aiExplanation = explanation;
 								NotificationManager.ShowSimpleText(explanation, "ChatGPT", 3000, () => WindowsManager.ShowLatestUploadsWindow());
