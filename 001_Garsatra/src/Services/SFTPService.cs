@@ -59,10 +59,10 @@ namespace Garsatra.Services {
 			}
 		}
 		public string CurrentFolderLocation {
-			get { return _сurrentFolderLocation; }
+			get { return _currentFolderLocation; }
 			set {
-				if (value == _сurrentFolderLocation) return;
-				_сurrentFolderLocation = value;
+				if (value == _currentFolderLocation) return;
+				_currentFolderLocation = value;
 				RaisePropertyChanged();
 			}
 		}
@@ -84,6 +84,6 @@ namespace Garsatra.Services {
 		string _password = string.Empty;
 		string _port = string.Empty;
 		string _userName = string.Empty;
-		string _сurrentFolderLocation = string.Empty;
+		string _currentFolderLocation = string.Empty;
 	}
 }

@@ -159,11 +159,11 @@ namespace Garsatra.Services.AmazonS3
 
         public string CurrentFolderLocation
         {
-            get { return _сurrentFolderLocation; }
+            get { return _currentFolderLocation; }
             set
             {
-                if (value == _сurrentFolderLocation) return;
-                _сurrentFolderLocation = value;
+                if (value == _currentFolderLocation) return;
+                _currentFolderLocation = value;
                 RaisePropertyChanged("CurrentFolderLocation");
             }
         }
@@ -210,6 +210,6 @@ namespace Garsatra.Services.AmazonS3
         private string _region;
         private bool _regionApproved;
         private string _secretId;
-        private string _сurrentFolderLocation = "";
+        private string _currentFolderLocation = "";
     }
 }

@@ -93,11 +93,11 @@ namespace Garsatra.Services.FTP
 
         public string CurrentFolderLocation
         {
-            get { return _сurrentFolderLocation; }
+            get { return _currentFolderLocation; }
             set
             {
-                if (value == _сurrentFolderLocation) return;
-                _сurrentFolderLocation = value;
+                if (value == _currentFolderLocation) return;
+                _currentFolderLocation = value;
                 RaisePropertyChanged("CurrentFolderLocation");
             }
         }
@@ -123,6 +123,6 @@ namespace Garsatra.Services.FTP
         private string _password = string.Empty;
         private string _port = string.Empty;
         private string _userName = string.Empty;
-        private string _сurrentFolderLocation= string.Empty;
+        private string _currentFolderLocation= string.Empty;
     }
 }

@@ -53,10 +53,10 @@ namespace Garsatra.Services.WebDAV {
 			}
 		}
 		public string CurrentFolderLocation {
-			get { return _сurrentFolderLocation; }
+			get { return _currentFolderLocation; }
 			set {
-				if (value == _сurrentFolderLocation) return;
-				_сurrentFolderLocation = value;
+				if (value == _currentFolderLocation) return;
+				_currentFolderLocation = value;
 				RaisePropertyChanged();
 			}
 		}
@@ -76,7 +76,7 @@ namespace Garsatra.Services.WebDAV {
 		string _password = "";
 		string _port = "";
 		string _userName = "";
-		string _сurrentFolderLocation = "";
+		string _currentFolderLocation = "";
 		bool _isLoggedIn;
 	}
 }
