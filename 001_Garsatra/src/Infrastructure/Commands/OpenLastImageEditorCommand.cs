@@ -41,9 +41,9 @@ public class OpenLastImageEditorCommand : MainCommand
                 titleData = sreader.ReadLine();
             }
 
-            using (var fsteram = new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var fileStream = new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                var bitmap = (PngBitmapDecoder)BitmapDecoder.Create(fsteram, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
+                var bitmap = (PngBitmapDecoder)BitmapDecoder.Create(fileStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                 new EditorOpenCommand(bitmap.Frames[0], titleData).Execute();
             }
         }
