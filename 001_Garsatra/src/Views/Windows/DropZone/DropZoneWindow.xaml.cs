@@ -350,9 +350,9 @@ namespace Garsatra.Views.Windows.DropZone
                         Show();
                         if (_progresses.Values.All(r => r != null))
                         {
-                            double totalop = 100;
+                            double fullPercentage = 100;
                             var sum = _progresses.Values.Sum();
-                            var fullSum = totalop * sum;
+                            var fullSum = fullPercentage * sum;
                             // The cast applies before the division, so this is integer division.
                             // Fractions 0.5 and 0.25 give 75 / 2 = 37.
                             Percentage = (int)(fullSum ?? 0) / _progresses.Count;
