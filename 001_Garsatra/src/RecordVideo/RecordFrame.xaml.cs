@@ -211,17 +211,17 @@ namespace Garsatra.RecordVideo
 
         private void CorrectFramePosition()
         {
-            var currectScreen = ScreenHelper.GetCurrentScreenByMouse();
+            var currentScreen = ScreenHelper.GetCurrentScreenByMouse();
             var resolution = ScreenHelper.GetTrueResolution();
             var myRec = new Rect(Left, Top, Width, Height);
             // The frame sits on a different monitor than the setting says, so only the setting is
             // updated here. Its PropertyChanged handler then calls this method again, and that run
             // clamps the frame.
-            if (currectScreen != resolution)
+            if (currentScreen != resolution)
             {
                 for (var i = 0; i < System.Windows.Forms.Screen.AllScreens.Length; i++)
                 {
-                    if(currectScreen == ScreenHelper.GetTrueResolution(System.Windows.Forms.Screen.AllScreens[i].Bounds))
+                    if(currentScreen == ScreenHelper.GetTrueResolution(System.Windows.Forms.Screen.AllScreens[i].Bounds))
                         Garsatra.Properties.Settings.Default.Record_SettingsMonitor = i;
                 }
                 return;
@@ -235,23 +235,23 @@ namespace Garsatra.RecordVideo
             // on a 0–1920 screen, a frame at left 1800 with width 300 ends at 2100, so x shifts by
             // −180 to 1620. A frame wider or taller than the screen is shrunk to fit and pinned to
             // the screen's edge.
-            if (myRec.Left < currectScreen.Left)
-                x = currectScreen.Left;
-            if (myRec.Right > currectScreen.Right)
-                x += currectScreen.Right - myRec.Right;
-            if (myRec.Top < currectScreen.Top)
-                y = currectScreen.Top;
-            if (myRec.Bottom > currectScreen.Bottom)
-                y += currectScreen.Bottom - myRec.Bottom;
-            if (myRec.Width > currectScreen.Width)
+            if (myRec.Left < currentScreen.Left)
+                x = currentScreen.Left;
+            if (myRec.Right > currentScreen.Right)
+                x += currentScreen.Right - myRec.Right;
+            if (myRec.Top < currentScreen.Top)
+                y = currentScreen.Top;
+            if (myRec.Bottom > currentScreen.Bottom)
+                y += currentScreen.Bottom - myRec.Bottom;
+            if (myRec.Width > currentScreen.Width)
             {
-                w = currectScreen.Width;
-                x = currectScreen.Left;
+                w = currentScreen.Width;
+                x = currentScreen.Left;
             }
-            if (myRec.Height > currectScreen.Height)
+            if (myRec.Height > currentScreen.Height)
             {
-                h = currectScreen.Height;
-                y = currectScreen.Top;
+                h = currentScreen.Height;
+                y = currentScreen.Top;
             }
             Garsatra.Properties.Settings.Default.Record_FramePos = new Rect(x,y,w,h);
             Garsatra.Helpers.NativeHelper.MoveWindow(this, x, y, w, h);
