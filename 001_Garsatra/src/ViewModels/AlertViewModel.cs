@@ -44,7 +44,7 @@ namespace Garsatra.ViewModels
 
         public AlertParameters Parameters { get; set; }
 
-        public bool ChekBoxValue
+        public bool CheckBoxValue
         {
             // Write-only. It sets the named bool property on the target by reflection. If the
             // property name is not found, nothing happens.
