@@ -20,7 +20,7 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
                 Brush shadowBrush = Tools.ShapeShadowDarkerBrush();
                 // The shadow offset grows with the resize factor so it keeps its proportion when
                 // the image is scaled.
-                double shadowOffset = 1 * (resizeTransform != null ? realWidthFractor : 1);
+                double shadowOffset = 1 * (resizeTransform != null ? realWidthFactor : 1);
 
                 // The translate is pushed before the rotation, so the shadow always falls straight
                 // down on screen whatever the arrow's direction. The two pushes must be matched by
@@ -90,15 +90,15 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
             double ver = endR.Y - startR.Y;
             double len = Math.Sqrt(hor * hor + ver * ver);
 
-            double realFractor = resizeTransform != null ? realWidth * realWidthFractor : realWidth;
+            double realFactor = resizeTransform != null ? realWidth * realWidthFactor : realWidth;
 
-            double s = 0.57 * realFractor;
+            double s = 0.57 * realFactor;
 
             double arcAngle = Math.Atan2(ver, hor) * 180 / Math.PI;
 
-            // f1 shrinks the head on short arrows. With realFractor 1 and len 6, f1 = 12 / 6 = 2,
+            // f1 shrinks the head on short arrows. With realFactor 1 and len 6, f1 = 12 / 6 = 2,
             // so every head dimension is halved. At len 12 or more, f1 is 1.
-            double f1 = len < 12 * realFractor ? 12 * realFractor / len : 1;
+            double f1 = len < 12 * realFactor ? 12 * realFactor / len : 1;
 
             // Both out values are assigned before the early return, so callers get them even when
             // no geometry comes back.
@@ -110,15 +110,15 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
             if (len < 2)
                 return null;
 
-            double ss = 1.14 * realFractor / f1;
+            double ss = 1.14 * realFactor / f1;
             double a3h = 7.68 * s / f1;
 
             Point a1 = new Point(endR.X - len, endR.Y);
             Point a2 = new Point(a1.X + a3h, a1.Y + ss);
-            Point a3 = new Point(a1.X + 4.7 * realFractor / f1, a1.Y + 2.65 * realFractor / f1);
+            Point a3 = new Point(a1.X + 4.7 * realFactor / f1, a1.Y + 2.65 * realFactor / f1);
             Point a4 = new Point(a1.X, a1.Y + 0.9 / f);
             Point a5 = new Point(a1.X, a1.Y - 0.9 / f);
-            Point a6 = new Point(a1.X + 4.7 * realFractor / f1, a1.Y - 2.65 * realFractor / f1);
+            Point a6 = new Point(a1.X + 4.7 * realFactor / f1, a1.Y - 2.65 * realFactor / f1);
             Point a7 = new Point(a1.X + a3h, a1.Y - ss);
             Point a8 = new Point(endR.X, endR.Y + 1 / f);
             Point a9 = new Point(endR.X, endR.Y - 1 / f);
@@ -132,7 +132,7 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
 
             // Finds where the line through a7, parallel to a5–a6, meets the perpendicular through
             // a6. The arc on the upper barb starts at that point. a6.X − a5.X is
-            // 4.7·realFractor/f1, so the slope is finite while realFractor is positive.
+            // 4.7·realFactor/f1, so the slope is finite while realFactor is positive.
             double k1 = (a6.Y - a5.Y) / (a6.X - a5.X);
             double k2 = -1 / k1;
             double b2 = a6.Y - k2 * a6.X;

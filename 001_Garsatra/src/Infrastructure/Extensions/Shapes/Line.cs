@@ -24,7 +24,7 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
             : base(pars, pars.Width / scale, shapeid) {
             if (scaleX != 1 || scaleY != 1) {
                 resizeTransform = new ScaleTransform(scaleX, scaleY);
-                realWidthFractor = Math.Sqrt(scaleX * scaleY);
+                realWidthFactor = Math.Sqrt(scaleX * scaleY);
             }
         }
 

@@ -17,10 +17,10 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
         protected double realWidth;
 
         /// <summary>
-        /// Set when the shape is shown resized; realWidthFractor is then the scale of its width.
+        /// Set when the shape is shown resized; realWidthFactor is then the scale of its width.
         /// </summary>
         protected Transform resizeTransform;
-        protected double realWidthFractor = 1;
+        protected double realWidthFactor = 1;
 
         protected Shape(ShapeParameters pars, double theRealWidth, uint shapeid) {
             parameters = pars;
