@@ -431,12 +431,12 @@ namespace Garsatra.Transport.S3
         /// </summary>
         private byte[] GetSigningKey(string region)
         {
-            byte[] key1 = HmacSha256Generic(Encoding.UTF8.GetBytes("AWS4" + _amazonSettings.SecretKey),
+            byte[] dateKey = HmacSha256Generic(Encoding.UTF8.GetBytes("AWS4" + _amazonSettings.SecretKey),
                                             string.Format("{0:yyyyMMdd}", _requestDateTime));
-            byte[] key2 = HmacSha256Generic(key1, region);
-            byte[] key3 = HmacSha256Generic(key2, "s3");
-            byte[] key4 = HmacSha256Generic(key3, "aws4_request");
-            return key4;
+            byte[] dateRegionKey = HmacSha256Generic(dateKey, region);
+            byte[] dateRegionServiceKey = HmacSha256Generic(dateRegionKey, "s3");
+            byte[] signingKey = HmacSha256Generic(dateRegionServiceKey, "aws4_request");
+            return signingKey;
         }
 
         private static string MakeSignature(byte[] key, string stringToSign)
