@@ -17,9 +17,9 @@ public class RunInExternalEditorCommand : MainCommand
 
 	public RunInExternalEditorCommand(BitmapSource source, string title)
 	{
-		string title2 = NameFormatterHelper.CorrectInvalidCharactersAndLength(title, 50);
+		string fileName = NameFormatterHelper.CorrectInvalidCharactersAndLength(title, 50);
 		// The image is written when the command is built, not when it runs.
-		_filePath = MediaHelper.ImageToFile(source, title2, null, false);
+		_filePath = MediaHelper.ImageToFile(source, fileName, null, false);
 	}
 
 	protected override void ImplementCommand()
