@@ -172,38 +172,38 @@ namespace Garsatra.Services.Storages.Garsatra.Transport.MultipartUpload
                 // Set to exactly 1 so rounding in the summed fractions cannot leave the bar short.
                 this._uploadPercent = 1;
                 this.RefreshUploadPercent();
-                var result2 = await FinalConfirm(uploadResponse);
-                if (result2 == null)
+                var confirmResponse = await FinalConfirm(uploadResponse);
+                if (confirmResponse == null)
                 {
                     return new ErrorResponse() { Result = false };
                 }
 
-                if (result2.Result)
+                if (confirmResponse.Result)
                 {
-                    return result2;
+                    return confirmResponse;
                 }
 
                 // After a failed first confirm, tries up to five more times, two seconds apart;
-                // result2 from the last try is returned.
+                // confirmResponse from the last try is returned.
                 for (var i = 0; i < 5; i++)
                 {
-                    result2 = await FinalConfirm(uploadResponse);
-                    if (!result2.Result)
+                    confirmResponse = await FinalConfirm(uploadResponse);
+                    if (!confirmResponse.Result)
                     {
                         await Task.Delay(2000, this._token);
                     }
                     else
                     {
-                        return result2;
+                        return confirmResponse;
                     }
                 }
 
-                if (!result2.Result)
+                if (!confirmResponse.Result)
                 {
-                    LogManager.WriteExceptionToLog("FinalConfirm", new Exception(result2.ToString()));
+                    LogManager.WriteExceptionToLog("FinalConfirm", new Exception(confirmResponse.ToString()));
                 }
 
-                return result2;
+                return confirmResponse;
             }
             catch (IOException)
             {
