@@ -7,6 +7,7 @@ namespace Garsatra.Commands
     using System.Windows.Media.Imaging;
 
     using Garsatra.Infrastructure.Commands.Base;
+    using Garsatra.Infrastructure.Entities;
     using Garsatra.Infrastructure.Helpers;
     using Garsatra.Properties;
     using Garsatra.Services.Managers;
@@ -26,15 +27,14 @@ namespace Garsatra.Commands
             {
                 var fileName = NameFormatterHelper.CorrectInvalidCharactersAndLength(theTitle);
                 BitmapEncoder fileEncoder;
-                // Index 1 writes JPEG at the chosen quality; index 0 and any other value write
-                // PNG.
-                switch ((int)Settings.Default.FileFormatExtension)
+                // Jpg writes JPEG at the chosen quality; Png and any other value write PNG.
+                switch (Settings.Default.FileFormatExtension)
                 {
-                    case 0:
+                    case FileFormatExtension.Png:
                         _fname = Path.Combine(ApplicationManager.GetTempFolder(), fileName + ".png");
                         fileEncoder = new PngBitmapEncoder();
                         break;
-                    case 1:
+                    case FileFormatExtension.Jpg:
                         _fname = Path.Combine(ApplicationManager.GetTempFolder(), fileName + ".jpg");
                         fileEncoder = new JpegBitmapEncoder { QualityLevel = Settings.Default.JpegQuality };
                         break;

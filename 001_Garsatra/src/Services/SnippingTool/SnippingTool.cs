@@ -957,7 +957,7 @@ namespace Garsatra.Services.SnippingTool
 
             BitmapSource magnifierImg;
 
-            if (source.Width < 15 || source.Height < 15)
+            if (source.Width < MagnifierWidthAndHeight || source.Height < MagnifierWidthAndHeight)
                 magnifierImg = MediaHelper.ToWriteableBitmap(source, MagnifierWidthAndHeight, MagnifierWidthAndHeight, offsetH, offsetV);
             else
                 magnifierImg = source;
