@@ -23,13 +23,13 @@ namespace Garsatra.Infrastructure.Commands;
     }
 
     public FilesUploadCommand(List<string> filePaths, string folderId)
-      : this(filePaths, (Uploader) GarsatraUploader.Instance)
+      : this(filePaths, GarsatraUploader.Instance)
     {
       this._folderId = folderId;
     }
 
     public FilesUploadCommand(List<string> filePaths, SpecialShareTarget target)
-      : this(filePaths, (Uploader) GarsatraUploader.Instance)
+      : this(filePaths, GarsatraUploader.Instance)
     {
       this._target = new SpecialShareTarget?(target);
     }

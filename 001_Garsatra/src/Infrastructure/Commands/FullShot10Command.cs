@@ -59,7 +59,7 @@ public class FullShot10Command : ShotCommand
 				}
 				_timer = new DispatcherTimer
 				{
-					Interval = new TimeSpan(0, 0, (int)Settings.Default.CountdownTimer_Seconds)
+					Interval = new TimeSpan(0, 0, Settings.Default.CountdownTimer_Seconds)
 				};
 				_timer.Tick += Handle_Timer;
 				_timer.Start();

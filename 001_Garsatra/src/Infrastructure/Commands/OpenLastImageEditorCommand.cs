@@ -14,7 +14,7 @@ public class OpenLastImageEditorCommand : MainCommand
 {
     protected override void ImplementCommand()
     {
-        ExecuteInMainThread((Action)ShowEditorExecute);
+        ExecuteInMainThread(ShowEditorExecute);
     }
 
     private static void ShowEditorExecute()

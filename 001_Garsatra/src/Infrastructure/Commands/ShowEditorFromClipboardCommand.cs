@@ -12,7 +12,7 @@ public class ShowEditorFromClipboardCommand : MainCommand
 {
     protected override void ImplementCommand()
     {
-        ExecuteInMainThread((Action)OpenInEditorExecute);
+        ExecuteInMainThread(OpenInEditorExecute);
     }
 
     public static void OpenInEditorExecute()

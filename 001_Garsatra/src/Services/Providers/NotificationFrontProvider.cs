@@ -23,7 +23,7 @@ namespace Garsatra.Services.Providers
         
         static NotificationFrontProvider()
         {
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)(() => { _instance = new NotificationFrontProvider(); }));
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, () => { _instance = new NotificationFrontProvider(); });
         }
 
         private NotificationFrontProvider()

@@ -38,7 +38,7 @@ namespace Garsatra.Views.Windows
 			{
 				if (Dispatcher.HasShutdownStarted || Dispatcher.HasShutdownFinished)
 					break;
-				Dispatcher.Invoke((Action)(() => { }), DispatcherPriority.Background);
+				Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
 				Thread.Sleep(20);
 			}
 		}

@@ -187,7 +187,7 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
         protected Brush GetGlowBrush() {
             Color color = parameters.ShapeColor;
             // Alpha 70 out of 255 keeps the selection glow translucent over the shape.
-            color.A = (Byte)(70);
+            color.A = 70;
             Brush glowBrush = new SolidColorBrush(color);
             return glowBrush;
         }

@@ -116,7 +116,7 @@ namespace Garsatra.Services.Storages.Google_Cloud
         {
             // Fraction from 0 to 1, e.g. 512 of 2048 bytes gives 0.25. A zero-length file makes
             // this a division by zero, giving NaN or infinity.
-            double value = (double)progress.BytesSent / (double)_totalBytes;
+            double value = (double)progress.BytesSent / _totalBytes;
 
             ProgressBarManager.SetProgress(_key, value);
         }
