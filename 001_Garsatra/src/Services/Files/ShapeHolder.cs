@@ -64,8 +64,7 @@ namespace Garsatra.Services.Files
         /// </summary>
         private double GetDoubleFromString(string s)
         {
-            double x = Double.Parse(s, System.Globalization.NumberFormatInfo.InvariantInfo);
-            return x;
+            return Double.Parse(s, System.Globalization.NumberFormatInfo.InvariantInfo);
         }
 
         public Point GetPoint(string UniqueElementName)
@@ -103,8 +102,7 @@ namespace Garsatra.Services.Files
             // Text is stored as Base64 of UTF-8 bytes so any characters survive in XML. Invalid
             // Base64 throws FormatException.
             byte[] decodedBytes = Convert.FromBase64String(node.SelectSingleNode(ElementName).InnerText);
-            string utfString = Encoding.UTF8.GetString(decodedBytes);
-            return utfString;
+            return Encoding.UTF8.GetString(decodedBytes);
         }
     }
 }

@@ -188,8 +188,7 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
             Color color = parameters.ShapeColor;
             // Alpha 70 out of 255 keeps the selection glow translucent over the shape.
             color.A = 70;
-            Brush glowBrush = new SolidColorBrush(color);
-            return glowBrush;
+            return new SolidColorBrush(color);
         }
 
         public override string ToString() {
