@@ -602,8 +602,6 @@ namespace Garsatra.Services.SnippingTool
             if (point.Y > _workingArea.Bottom) point.Y = _workingArea.Bottom;
             if (point.Y < _workingArea.Top) point.Y = _workingArea.Top;
 
-            var screen = WpfScreenHelper.Screen.FromPoint(point);
-
             point.X = point.X / ScreenHelper.GetCurrentScale();
             point.Y = point.Y / ScreenHelper.GetCurrentScale();
 
