@@ -602,8 +602,6 @@ namespace Garsatra.Services.SnippingTool
             if (point.Y > _workingArea.Bottom) point.Y = _workingArea.Bottom;
             if (point.Y < _workingArea.Top) point.Y = _workingArea.Top;
 
-            var screen = WpfScreenHelper.Screen.FromPoint(point);
-
             point.X = point.X / ScreenHelper.GetCurrentScale();
             point.Y = point.Y / ScreenHelper.GetCurrentScale();
 
@@ -957,7 +955,7 @@ namespace Garsatra.Services.SnippingTool
 
             BitmapSource magnifierImg;
 
-            if (source.Width < 15 || source.Height < 15)
+            if (source.Width < MagnifierWidthAndHeight || source.Height < MagnifierWidthAndHeight)
                 magnifierImg = MediaHelper.ToWriteableBitmap(source, MagnifierWidthAndHeight, MagnifierWidthAndHeight, offsetH, offsetV);
             else
                 magnifierImg = source;

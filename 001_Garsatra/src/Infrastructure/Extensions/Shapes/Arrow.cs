@@ -187,9 +187,8 @@ namespace Garsatra.Infrastructure.Extensions.Shapes {
         protected Brush GetGlowBrush() {
             Color color = parameters.ShapeColor;
             // Alpha 70 out of 255 keeps the selection glow translucent over the shape.
-            color.A = (Byte)(70);
-            Brush glowBrush = new SolidColorBrush(color);
-            return glowBrush;
+            color.A = 70;
+            return new SolidColorBrush(color);
         }
 
         public override string ToString() {
