@@ -13,7 +13,7 @@ namespace Garsatra.Settings.AccountSettings
             InitializeComponent();
             // The folder list reloads whenever the access token changes, e.g. after login or
             // logout.
-            FolderCobtrol.SubscribeAndUnsubscribeSettingsPropertyChanged(Service.Dropbox.Properties.Settings.Default,
+            folderControl.SubscribeAndUnsubscribeSettingsPropertyChanged(Service.Dropbox.Properties.Settings.Default,
                 DefaultOnPropertyChanged);
 
             // The handler removes itself so only the first Loaded triggers a listing.
