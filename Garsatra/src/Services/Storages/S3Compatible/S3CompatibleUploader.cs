@@ -200,6 +200,8 @@ namespace Garsatra.Services.Storages.S3Compatible
 
         private static async Task AbortMultipartUploadAsync(ServiceStorage service, string key)
         {
+            // Only the unfinished multipart uploads for this upload's object key are aborted.
+            if (key == null) return;
             try
             {
                 var config = new AmazonS3Config
@@ -211,8 +213,6 @@ namespace Garsatra.Services.Storages.S3Compatible
 
                 using (var client = new AmazonS3Client(service.Login, CryptoHelper.Decrypt(service.Password, nameof(AbortMultipartUploadAsync)), config))
                 {
-                    // Aborts only the unfinished multipart uploads for the object key of this upload.
-                    if (key == null) return;
                     var bucket = ((S3Storage) service).SelectedBucket;
                     var uploads = await client.ListMultipartUploadsAsync(new ListMultipartUploadsRequest
                     {
