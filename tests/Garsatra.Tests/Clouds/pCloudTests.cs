@@ -100,6 +100,44 @@ namespace Garsatra.Tests.Clouds
 		}
 
 		[Fact]
+		public async Task AnErrorAnswerWithoutTheUploadedFileIsAFailure()
+		{
+			_storage.Token = CryptoHelper.Encrypt("expired");
+			var path = Path.Combine(Path.GetTempPath(), $"pcloud-{Guid.NewGuid():N}.png");
+			File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+			try
+			{
+				Assert.IsType<UploadFailResult>(await pCloudUploader.Instance.UploadFile(new UploadParameters(path, _storage)));
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public async Task AnUploadCancelledWhileTheServerIsSilentIsReportedAsCancelled()
+		{
+			var silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			_storage.Host = $"127.0.0.1:{((IPEndPoint)silent.LocalEndpoint).Port}";
+			var path = Path.Combine(Path.GetTempPath(), $"pcloud-{Guid.NewGuid():N}.png");
+			File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+			try
+			{
+				var args = new UploadParameters(path, _storage);
+				args.CancelTokenSource.CancelAfter(500);
+
+				Assert.IsType<UploadCanceledResult>(await pCloudUploader.Instance.UploadFile(args));
+			}
+			finally
+			{
+				silent.Stop();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
 		public async Task ListingAFolderFillsItsSubfoldersNameAndParent()
 		{
 			await pCloudUploader.Instance.ListFoldersAndFill(_storage);

@@ -53,7 +53,8 @@ public class SystemFolderUploadCommand : MainCommand
                 });
 
                 var service = ServiceStorageHelper.GetDefaultService();
-                await UploadManager.Upload(service.ServiceUploader, tempZipFilePath, service, successCallback);
+                // The upload runs on the main thread, which copies the link and shows the notices.
+                ExecuteInMainThread(() => UploadManager.Upload(service.ServiceUploader, tempZipFilePath, service, successCallback));
             }
             catch (Exception ex)
             {

@@ -207,6 +207,7 @@ namespace Garsatra.Infrastructure.Extensions
             // diagnostics.
             var removeProperty = new List<KeyValuePair<string, string>>() {
                 new KeyValuePair<string, string>("Settings", "LastUploadItemsCollection"),
+                new KeyValuePair<string, string>("Settings", "LastUploadItems"),
                 new KeyValuePair<string, string>("Settings", "Okta_AccessToken"),
                 new KeyValuePair<string, string>("Settings", "Okta_RefreshToken"),
                 new KeyValuePair<string, string>("Garsatra", "Token"),

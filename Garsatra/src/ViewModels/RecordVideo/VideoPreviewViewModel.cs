@@ -371,12 +371,12 @@ namespace Garsatra.ViewModels.RecordVideo
                 // converted file.
                 VideoPath = newPath;
 
-                // Garsatra uploads take a folder id. Other services take a title, and the default
-                // name is sent as "Screencast".
+                // Garsatra uploads take a folder id. Other services take the file's name with its
+                // extension, and the default name is sent as "Screencast".
                 var param = service is GarsatraStorage
                     ? new GarsatraUploadParameters(VideoPath, folderId)
                     : new UploadParameters(VideoPath, service,
-                        FileName == Strings.RecordVideoPreviewFilename ? "Screencast" : FileName);
+                        (FileName == Strings.RecordVideoPreviewFilename ? "Screencast" : FileName) + FileExtension);
                 await UploadManager.Upload(uploader, param, ActionOnSuccess, ActionOnFail);
             }
             catch (Exception ex)

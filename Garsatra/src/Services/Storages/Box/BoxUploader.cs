@@ -147,6 +147,11 @@ namespace Garsatra.Services.Storages.Box
 
                 return new UploadSuccessResult(link);
             }
+            catch (OperationCanceledException) when (args.CToken.IsCancellationRequested)
+            {
+                ProgressBarManager.HideProgress(args.UploadProgressKey);
+                return new UploadCanceledResult();
+            }
             catch (Exception ex)
             {
                 ProgressBarManager.HideProgress(args.UploadProgressKey);

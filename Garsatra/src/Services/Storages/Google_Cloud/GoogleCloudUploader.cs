@@ -102,6 +102,12 @@ namespace Garsatra.Services.Storages.Google_Cloud
 
                 return new UploadSuccessResult(uploadedLink);
             }
+            catch (OperationCanceledException) when (args.CToken.IsCancellationRequested)
+            {
+                ProgressBarManager.HideProgress(_key);
+
+                return new UploadCanceledResult();
+            }
             catch (Exception ex)
             {
                 ProgressBarManager.HideProgress(_key);

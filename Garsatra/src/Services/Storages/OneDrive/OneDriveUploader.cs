@@ -86,24 +86,15 @@ namespace Garsatra.Services.Storages.OneDrive
                         ProgressBarManager.SetProgress(args.UploadProgressKey, (double)prog / file.Length);
                     });
 
-                    try
-                    {
-                        var uploadResult = await largeFileUploadTask.UploadAsync(progress, 3, cancellationToken: default)
-                             .CancelAfter(args.CToken);
+                    var uploadResult = await largeFileUploadTask.UploadAsync(progress, 3, cancellationToken: args.CToken)
+                         .CancelAfter(args.CToken);
 
-                        if (uploadResult.UploadSucceeded)
-                        {
-                            uploadItem = uploadResult.ItemResponse;
-                        }
-                        else
-                        {
-                            return new UploadFailResult();
-                        }
-                    }
-                    catch (OperationCanceledException)
+                    if (uploadResult.UploadSucceeded)
                     {
-                        // Cancelling a large upload is reported as failure, not cancel, and the
-                        // progress bar is left shown.
+                        uploadItem = uploadResult.ItemResponse;
+                    }
+                    else
+                    {
                         return new UploadFailResult();
                     }
                 }
@@ -133,6 +124,11 @@ namespace Garsatra.Services.Storages.OneDrive
                 }
                 #endregion
                 return new UploadSuccessResult(result);
+            }
+            catch (OperationCanceledException) when (args.CToken.IsCancellationRequested)
+            {
+                ProgressBarManager.HideProgress(args.UploadProgressKey);
+                return new UploadCanceledResult();
             }
             catch (Exception e)
             {

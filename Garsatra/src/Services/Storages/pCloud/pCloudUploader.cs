@@ -91,7 +91,14 @@ namespace Garsatra.Services.Storages.pCloud
                     return new UploadCanceledResult();
                 }
 
-                // Stays empty when public links are off, so success then carries an empty link.
+                // pCloud answers an error (bad token, quota) with HTTP 200 and no uploaded file.
+                if (uploadFileResponse.metadata == null || uploadFileResponse.metadata.Count == 0)
+                {
+                    ProgressBarManager.HideProgress(args.UploadProgressKey);
+                    return new UploadFailResult();
+                }
+
+                // Stays empty when public links are off.
                 var result = string.Empty;
                 if (pCloudService.IsPublicLinks)
                 {
@@ -111,15 +118,14 @@ namespace Garsatra.Services.Storages.pCloud
             }
             catch (FlurlHttpException e)
             {
-                // Flurl wraps a cancelled request's TaskCanceledException, so cancellation is told
-                // apart from real HTTP failures here.
-                if (e.InnerException is TaskCanceledException)
+                // Flurl wraps a cancelled request's TaskCanceledException, and a timeout's too, so
+                // the user's cancel is told apart by the token.
+                ProgressBarManager.HideProgress(args.UploadProgressKey);
+                if (args.CToken.IsCancellationRequested)
                 {
-                    ProgressBarManager.HideProgress(args.UploadProgressKey);
                     return new UploadCanceledResult();
                 }
 
-                // This path leaves the progress bar shown, unlike the other exits.
                 LogManager.WriteExceptionToLog(e);
                 return new UploadFailResult();
             }

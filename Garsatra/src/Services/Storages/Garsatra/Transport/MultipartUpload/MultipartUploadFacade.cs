@@ -24,6 +24,7 @@ namespace Garsatra.Services.Storages.Garsatra.Transport.MultipartUpload
         private static readonly ArrayPool<byte> ArrayPool;
         private readonly GarsatraUploadParameters _args;
         private double _uploadPercent;
+        private bool _chunkFailed;
 
         static MultipartUploadFacade()
         {
@@ -138,11 +139,14 @@ namespace Garsatra.Services.Storages.Garsatra.Transport.MultipartUpload
                         var result = await PutDataPortion(buffer, currentPortion, url);
                         ArrayPool.Return(buffer);
                         // A null etag means all three attempts failed; cancelling makes every
-                        // other chunk and WhenAll end as cancelled.
+                        // other chunk and WhenAll stop, and the upload then ends as an error.
                         if (result == null)
                         {
                             if (!this._token.IsCancellationRequested)
+                            {
+                                this._chunkFailed = true;
                                 this._tokenSource.Cancel();
+                            }
                         }
 
                         this._token.ThrowIfCancellationRequested();
@@ -232,7 +236,9 @@ namespace Garsatra.Services.Storages.Garsatra.Transport.MultipartUpload
             {
                 // Logs and rethrows so a failed cancel call is not hidden behind a cancelled
                 // result.
-                return await UploadCancel(response.Key);
+                var cancelResponse = await UploadCancel(response.Key);
+                // Only the user's cancel is a cancel; a failed chunk makes the upload an error.
+                return this._chunkFailed ? new ErrorResponse() { Result = false } : cancelResponse;
             }
             catch (Exception e)
             {
