@@ -37,8 +37,12 @@ namespace Garsatra.Infrastructure
 
                 proc.StartInfo = processInfo;
 
-                // The output callback discards every line of the redirected output.
-                await proc.WaitForExitAsync(_ => { });
+                // A non-zero exit fails the conversion, so the callers keep the MP4.
+                var exitCode = await proc.WaitForExitAsync(null);
+                if (exitCode != 0)
+                {
+                    throw new InvalidOperationException($"ffmpeg exited with code {exitCode}");
+                }
             }
         }
     }

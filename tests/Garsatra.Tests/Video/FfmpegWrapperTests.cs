@@ -31,5 +31,16 @@ namespace Garsatra.Tests.Video
 				"-loop", "0", output
 			}, File.ReadAllLines(output));
 		}
+
+		[Fact]
+		public async Task AFailedConversionFailsTheCall()
+		{
+			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"ffmpeg\ffmpeg.exe");
+			File.WriteAllText(exe, "#!/bin/sh\nexit 1\n");
+			File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			var folder = Directory.CreateTempSubdirectory("garsatra-gif").FullName;
+
+			await Assert.ThrowsAsync<InvalidOperationException>(() => FfmpegWrapper.MpegToGif(Path.Combine(folder, "a.mp4"), Path.Combine(folder, "a.gif")));
+		}
 	}
 }

@@ -121,12 +121,19 @@ public class FullShot10Command : ShotCommand
 		{
 		}
 
-		// The drop zone is hidden during capture and its setting restored afterwards; a capture
-		// exception skips the restore.
+		// The drop zone is hidden during capture and its setting restored afterwards, whether or
+		// not the capture throws.
 		var state = Settings.Default.IsShowDropzone;
 		Settings.Default.IsShowDropzone = false;
-		BitmapSource source = SnippingTool.CaptureFullWorkingArea();
-		Settings.Default.IsShowDropzone = state;
+		BitmapSource source;
+		try
+		{
+			source = SnippingTool.CaptureFullWorkingArea();
+		}
+		finally
+		{
+			Settings.Default.IsShowDropzone = state;
+		}
 		string activeWindowTitle = NativeHelper.GetForegroundWindowTitle();
 		string title = NameFormatterHelper.FormatFileName(activeWindowTitle, "Fullscreen");
 		RaiseCommandFinished(new ScreenshotFinishedEventArgs(source, title));

@@ -18,12 +18,19 @@ public class FullShotCommand : ShotCommand
 		{
 			// The context menu is hidden first so it does not appear in the capture.
 			WPFContextMenuWindow.GetInstance().HideMenu();
-			// The drop zone setting is cleared for the capture; an exception before the restore
-			// leaves it off.
+			// The drop zone setting is cleared for the capture and restored whether or not it
+			// throws.
 			var state = Settings.Default.IsShowDropzone;
 			Settings.Default.IsShowDropzone = false;
-			BitmapSource source = SnippingTool.CaptureFullWorkingArea();
-			Settings.Default.IsShowDropzone = state;
+			BitmapSource source;
+			try
+			{
+				source = SnippingTool.CaptureFullWorkingArea();
+			}
+			finally
+			{
+				Settings.Default.IsShowDropzone = state;
+			}
 			string activeWindowTitle = NativeHelper.GetForegroundWindowTitle();
 			string title = NameFormatterHelper.FormatFileName(activeWindowTitle, "Fullscreen");
 			RaiseCommandFinished(new ScreenshotFinishedEventArgs(source, title));

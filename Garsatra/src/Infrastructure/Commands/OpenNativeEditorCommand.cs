@@ -38,6 +38,7 @@ namespace Garsatra.Infrastructure.Commands
     private readonly AreaAdvising _advising;
     private readonly BitmapSource _picture;
     private readonly String _title;
+    private readonly bool _isFailedToOpen;
 
     #endregion
 
@@ -69,13 +70,14 @@ namespace Garsatra.Infrastructure.Commands
         }
 
         this._picture = bitmap;
-        _title = Path.GetFileName(path);
+        _title = Path.GetFileNameWithoutExtension(path);
         _advising = new AreaAdvising();
       }
       catch (Exception)
       {
         LogManager.WriteMessageToLog("EditorOpenCommand", "OpenNativeEditorCommand", "Can't open the image file", LogEventLevel.Error);
         NotificationManager.ShowSimpleText(Strings.Notify_FailOpen);
+        _isFailedToOpen = true;
       }
     }
 
@@ -85,8 +87,9 @@ namespace Garsatra.Infrastructure.Commands
 
     protected override void ImplementCommand()
     {
-      // When execution is delayed the command returns without raising CommandFinished.
-      if (CheckDelayedImplementation()) return;
+      // When the file could not be read, or execution is delayed, the command returns without
+      // raising CommandFinished.
+      if (_isFailedToOpen || CheckDelayedImplementation()) return;
 
       ExecuteInMainThread(ShowEditor);
       // CommandFinished is raised right after queuing ShowEditor, not when the editor closes.

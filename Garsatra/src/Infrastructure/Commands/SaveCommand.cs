@@ -109,7 +109,7 @@ namespace Garsatra.Infrastructure.Commands
                     saver = new PNGfileSaver();
                 }
 
-                return saver.Save(_pictureToSave, path);
+                return saver.Save(_pictureToSave, path, isOverride: true);
             }
 
             return false;

@@ -524,12 +524,12 @@ namespace Garsatra.Services.RecordVideo
             _facade.PauseContinueRecording();
         }
 
-        private async void OnRecordingComplete(object sender, RecordingCompleteEventArgs e)
+        private void OnRecordingComplete(object sender, RecordingCompleteEventArgs e)
         {
             // The path comes from the event, because CloseUI clears _videoPath.
             var outputPath = e.FilePath;
-            // The UI closes only after this request completes.
-            await DataHubRequest.Send("screencast_created");
+            // Sent without awaiting, so the UI closes at once.
+            DataHubRequest.Send("screencast_created").SafeFireAndForget();
             MainCommand.ExecuteInMainThread(() =>
             {
                 CloseUI();
@@ -546,7 +546,6 @@ namespace Garsatra.Services.RecordVideo
             {
                 NotificationManager.ShowSimpleText(e.Error);
                 CloseUI();
-                NotificationManager.ShowSimpleText(e.Error);
 
                 // Errors are recognised by exact substrings of the recorder's messages. Hardware
                 // encoding is turned off so the next attempt runs without it.

@@ -414,18 +414,21 @@ namespace Garsatra.Services.SnippingTool
             // Frozen: crop the session-start capture with working-area-relative pixels. Live: grab
             // the screen again with absolute pixels. With working area left -1920, scale 1 and a
             // selection starting at -1000, the frozen rect has x 920 and the live rect has x
-            // -1000.
+            // -1000. The callback gets the absolute rect in both modes.
+            var onCropResult = _onCropResult;
+            // Cleared first, so the Abort that follows does not answer the caller again.
+            _onCropResult = null;
+            var nativeClip = MediaHelper.ToInt32Rect(GetNativeRect());
             if (_isFrozen == true)
             {
                 var frozenClip = MediaHelper.ToInt32Rect(CalculateFrozenRect());
                 var cropped = new CroppedBitmap(_frozenBackground, frozenClip);
-                _onCropResult?.Invoke(cropped, frozenClip);
+                onCropResult?.Invoke(cropped, nativeClip);
             }
             else
             {
-                var nativeClip = MediaHelper.ToInt32Rect(GetNativeRect());
                 var source = CopyFromScreenRect(nativeClip, cursor);
-                _onCropResult?.Invoke(source, nativeClip);
+                onCropResult?.Invoke(source, nativeClip);
             }
 
             //Clear up the field
@@ -518,7 +521,10 @@ namespace Garsatra.Services.SnippingTool
             _window = IntPtr.Zero;
             _startPoint = new System.Windows.Point(0, 0);
             _endPoint = new System.Windows.Point(0, 0);
+            // A snip that ends without an image (cancel, failure) still answers its caller once.
+            var onCropResult = _onCropResult;
             _onCropResult = null;
+            onCropResult?.Invoke(null, Int32Rect.Empty);
             IsSnipping = false;
             OnSnipped?.Invoke();
 
@@ -1053,7 +1059,7 @@ namespace Garsatra.Services.SnippingTool
         /// <summary>
         /// Pixel offsets from the working area origin, matching _frozenBackground, whose pixel
         /// (0,0) is the working area's top-left corner. GetNativeRect gives absolute screen pixels
-        /// instead, so the rect handed to _onCropResult depends on the mode.
+        /// instead.
         /// </summary>
         private Rect CalculateFrozenRect() //Size of captured area in physical display scale
         {
@@ -1090,7 +1096,8 @@ namespace Garsatra.Services.SnippingTool
         }
 
         /// <summary>
-        /// Absolute physical pixels, used for the live capture and the cursor clip.
+        /// Absolute physical pixels, used for the live capture, the cursor clip and the rect handed
+        /// to _onCropResult.
         /// </summary>
         private Rect GetNativeRect() //Size of captured area in physical display scale
         {

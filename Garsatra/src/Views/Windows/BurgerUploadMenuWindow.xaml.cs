@@ -45,10 +45,11 @@ namespace Garsatra.Views.Windows
 
 		private void MoveBottomRightEdgeOfWindowToMousePosition()
 		{
-			var screen = WpfScreenHelper.Screen.FromWindow(this);
+			var point = WpfScreenHelper.MouseHelper.MousePosition;
+			// The cursor's monitor: at Loaded the window is not yet at the cursor.
+			var screen = WpfScreenHelper.Screen.FromPoint(point);
 			var workArea = screen.WpfBounds;
 			var scale = screen.ScaleFactor;
-			var point = WpfScreenHelper.MouseHelper.MousePosition;
 			// The mouse position is in physical pixels, so it is divided by the screen scale to
 			// get WPF units. With a scale of 1.5, a position of 1500 becomes 1000.
 			point.X /= scale;

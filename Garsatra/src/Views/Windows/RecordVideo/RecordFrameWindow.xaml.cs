@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Garsatra.Helpers.RecordVideoHelpers;
@@ -27,8 +28,10 @@ public partial class RecordFrameWindow
         }
 
         // These settings are written before the Loaded handler subscribes, so they do not trigger
-        // ResizeArea. LoadPosition reads them instead.
-        Settings.Default.Record_SelectedMonitor = Screen.FromWindow(this).DeviceName;
+        // ResizeArea. LoadPosition reads them instead. The window has no handle yet, so the monitor
+        // is the one that holds the middle of the selected area.
+        var middle = new Point(position.X + position.Width / 2, position.Y + position.Height / 2);
+        Settings.Default.Record_SelectedMonitor = (Screen.AllScreens.FirstOrDefault(screen => screen.WpfBounds.Contains(middle)) ?? Screen.FromWindow(this)).DeviceName;
         Settings.Default.Record_Fullscreen = false;
         Settings.Default.Record_FramePos = position;
     }
