@@ -28,11 +28,11 @@ namespace Garsatra.Services
                 // fetched or raised.
                 if (infos.Uuid == Settings.Default.NotifCenterUuid) return;
 
-                // The new key is stored before the list fetch; if that fetch throws, the next
-                // check sees a matching key and skips the update.
-                Settings.Default.NotifCenterUuid = infos.Uuid;
-
                 var notifs = await NotificationsListRequest.Send();
+
+                // The new key is stored once the list was fetched, so a failed fetch is tried
+                // again at the next check.
+                Settings.Default.NotifCenterUuid = infos.Uuid;
 
                 CorrectNewCollection(notifs);
 
@@ -51,13 +51,16 @@ namespace Garsatra.Services
             // Deferred query over the old collection; it must run before NotificationsCollection
             // is replaced below, which happens only after the loop.
             var oldAlreadyShowedNotifsIds = NotificationsCollection.Where(x => x.Read == true).Select(x => x.Id);
+            var oldShownNotifsIds = NotificationsCollection.Where(x => x.Shown).Select(x => x.Id);
 
             foreach (var notif in newCollection)
             {
-                // Read state carries over by Id; Shown is not carried over, so a refreshed list
-                // can show an already shown notification again.
+                // Read and Shown states carry over by Id, so a refreshed list does not show an
+                // already shown notification again.
                 if (oldAlreadyShowedNotifsIds.Contains(notif.Id))
                     notif.Read = true;
+                if (oldShownNotifsIds.Contains(notif.Id))
+                    notif.Shown = true;
             }
 
             NotificationsCollection = new List<Notification>(newCollection);

@@ -43,10 +43,11 @@ namespace Garsatra.Services.Dropzone
         /// </summary>
         public void Show()
         {
-            // Subscribing only while the window is not loaded avoids a second handler on repeat
-            // Show calls; after Hide a new window is built and gets its own subscription.
-            if (!_windowHandler.Window.IsLoaded)
-                _windowHandler.Window.DroppedDataObject += Window_DroppedDataObject;
+            // Removing first avoids a second handler on repeat Show calls, and subscribes a window
+            // that progress created while the drop zone was hidden; after Hide a new window is
+            // built and gets its own subscription.
+            _windowHandler.Window.DroppedDataObject -= Window_DroppedDataObject;
+            _windowHandler.Window.DroppedDataObject += Window_DroppedDataObject;
 
             _windowHandler.Show();
         }

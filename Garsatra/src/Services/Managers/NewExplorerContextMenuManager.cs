@@ -82,11 +82,11 @@ namespace Garsatra.Services.Managers
         private static string GetContextMenuLabel()
         {
             var defaultService = ServiceStorageHelper.GetDefaultService();
-            // Only when more than two services share the default's name does the label add the
-            // account, bucket or space to tell them apart.
+            // When two or more services share the default's name, the label adds the account,
+            // bucket or space to tell them apart.
             var hasManyServicesOfSameName =
                 Settings.Default.ServicesCollection.Count(
-                    service => service.Name == defaultService.Name) > 2;
+                    service => service.Name == defaultService.Name) > 1;
 
             if (hasManyServicesOfSameName)
             {

@@ -82,10 +82,9 @@ namespace Garsatra.Services.Managers.Logger
                         if (json.TryGetValue("loglevel", out var loglevelValue))
                         {
                             // Parsing is case-sensitive and also accepts numbers. If the text
-                            // matches nothing, level stays at its default, Verbose, and that value
-                            // is still assigned.
-                            Enum.TryParse(loglevelValue.Value<string>(), out LogEventLevel level);
-                            _settingsLogLevel = level;
+                            // matches nothing, the default level is kept.
+                            if (Enum.TryParse(loglevelValue.Value<string>(), out LogEventLevel level))
+                                _settingsLogLevel = level;
                         }
                     }
                 }
