@@ -8,6 +8,13 @@ namespace Garsatra.Tests.Video
 {
 	public class FfmpegWrapperTests
 	{
+		static void UseFfmpeg(string script)
+		{
+			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"ffmpeg\ffmpeg.exe");
+			File.WriteAllText(exe, script);
+			File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+		}
+
 		/// <summary>
 		/// The wrapper runs "ffmpeg\ffmpeg.exe" beside the binaries; here that name is a script that
 		/// writes the arguments it got, one a line, into the output file.
@@ -15,9 +22,7 @@ namespace Garsatra.Tests.Video
 		[Fact]
 		public async Task MpegToGifAsksForAPaletteGifThatLoops()
 		{
-			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"ffmpeg\ffmpeg.exe");
-			File.WriteAllText(exe, "#!/bin/sh\nfor a; do last=$a; done\nprintf '%s\\n' \"$@\" > \"$last\"\n");
-			File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			UseFfmpeg("#!/bin/sh\nfor a; do last=$a; done\nprintf '%s\\n' \"$@\" > \"$last\"\n");
 			var folder = Directory.CreateTempSubdirectory("garsatra-gif").FullName;
 			var input = Path.Combine(folder, "my video.mp4");
 			var output = Path.Combine(folder, "my video.gif");
@@ -35,9 +40,7 @@ namespace Garsatra.Tests.Video
 		[Fact]
 		public async Task AFailedConversionFailsTheCall()
 		{
-			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"ffmpeg\ffmpeg.exe");
-			File.WriteAllText(exe, "#!/bin/sh\nexit 1\n");
-			File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			UseFfmpeg("#!/bin/sh\nexit 1\n");
 			var folder = Directory.CreateTempSubdirectory("garsatra-gif").FullName;
 
 			await Assert.ThrowsAsync<InvalidOperationException>(() => FfmpegWrapper.MpegToGif(Path.Combine(folder, "a.mp4"), Path.Combine(folder, "a.gif")));
