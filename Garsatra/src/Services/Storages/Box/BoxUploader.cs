@@ -228,9 +228,8 @@ namespace Garsatra.Services.Storages.Box
                     "bearer");
                 var client = GetClient(service, session);
                 var boxService = (BoxStorage) service;
-                // SelectedFolderId is passed as is; unlike UploadFile, null is not mapped to "0"
-                // here.
-                var folder = await client.FoldersManager.GetInformationAsync(boxService.SelectedFolderId);
+                // As in UploadFile, no selected folder means the root, which Box calls "0".
+                var folder = await client.FoldersManager.GetInformationAsync(boxService.SelectedFolderId ?? "0");
                 boxService.Path = GetFolderFullPath(folder);
                 // Null at the root, because the root folder has no parent.
                 boxService.RootFolderId = folder.Parent?.Id;
